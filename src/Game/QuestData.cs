@@ -1,0 +1,29 @@
+using System;
+using UnityEngine;
+
+namespace Game {
+    /// <summary>
+    /// Serializable so Unity shows each quest type's icon in the inspector; both fields are set
+    /// there, not in code.
+    /// </summary>
+    [Serializable]
+    public class QuestData {
+        // Fields
+        [SerializeField]
+        private QuestType m_Type;
+        [SerializeField]
+        private Sprite m_IconSprite;
+
+        // Properties
+        public QuestType Type {
+            get {
+                return this.m_Type;
+            }
+        }
+        public Sprite IconSprite {
+            get {
+                return this.m_IconSprite;
+            }
+        }
+    }
+}

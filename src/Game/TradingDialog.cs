@@ -1,0 +1,127 @@
+namespace Game
+{
+    #region Using Statements
+    using UnityEngine;
+    using System;
+    using System.Collections.Generic;
+    #endregion
+
+    /// <summary>
+    /// Dialog which allows player to trade with a trader.
+    /// </summary>
+    public class TradingDialog : ViewBehaviour
+    {
+        #region Fields
+
+        [SerializeField]
+        private InventoryTransfer m_Transfer;
+
+        [SerializeField]
+        private GoldShifter m_GoldShifter;
+
+        private Inventory _playerInventory;
+        private Inventory _traderInventory;
+        private List<Item> _traderItems;
+        private Trader _trader;
+        #endregion
+
+        #region Public Methods
+
+        public void Show(Inventory playerInventory, Trader shopTrader)
+        {
+            _trader = shopTrader;
+            _traderInventory = shopTrader.Inventory;
+            _playerInventory = playerInventory;
+            // Snapshot of the trader's items when trading starts. Items in it are priced by the
+            // trader, all others by their own Value.
+            _traderItems = new List<Item>(_traderInventory.ItemsList);
+
+            m_Transfer.Initialize(playerInventory, _traderInventory, Validator);
+            m_GoldShifter.Initialize(playerInventory, _traderInventory, true);
+            Show();
+        }
+
+        public void Accept()
+        {
+            _trader.CompleteTrade();
+            Hide();
+        }
+
+        public override void Show()
+        {
+            base.Show();
+            // Subscribed on Show and removed on Hide, so transfers only adjust gold while the
+            // dialog is open.
+            m_Transfer.OnTransfer += OnTransferHandler;
+        }
+
+        public override void Hide()
+        {
+            base.Hide();
+            m_Transfer.OnTransfer -= OnTransferHandler;
+        }
+
+        public void Clear()
+        {
+            m_Transfer.Clear();
+        }
+        #endregion
+
+
+        #region Private Methods
+
+        /// <summary>
+        /// Delta is the gold moving toward the player. Moving an item into the player's inventory
+        /// lowers it by the item's value, and moving one out raises it.
+        /// </summary>
+        private void OnTransferHandler(Inventory inventory, Item item)
+        {
+            if (inventory == _playerInventory)
+            {
+                m_GoldShifter.Delta -= GetItemValue(item);
+            }
+            else
+            {
+                m_GoldShifter.Delta += GetItemValue(item);
+            }
+        }
+
+        /// <summary>
+        /// Rejects a transfer when the side receiving gold cannot pay. For example, with a trader
+        /// holding 30 gold and a Delta of 20, an item worth 15 into the player inventory gives 30 -
+        /// 20 - 15 = -5 and is refused.
+        /// </summary>
+        public bool Validator(Inventory inventory, Item item)
+        {
+            if (inventory == _playerInventory)
+            {
+                if (_traderInventory.Gold - m_GoldShifter.Delta - GetItemValue(item) < 0)
+                {
+                    return false;
+                }
+            }
+            else
+            {
+                if (_playerInventory.Gold + m_GoldShifter.Delta - GetItemValue(item) < 0)
+                {
+                    return false;
+                }
+            }
+            return true;
+        }
+
+        public int GetItemValue(Item item)
+        {
+            if (_traderItems.Contains(item))
+            {
+                return _trader.GetPrice(item);
+            }
+            else
+            {
+                return item.Value;
+            }
+        }
+        #endregion
+
+    }
+}
