@@ -64,10 +64,9 @@ namespace PelviVio
                     var dist = UnityEngine.Random.Range(InnerRadius, OuterRadius);
                     var rot = UnityEngine.Random.rotation;
 
-                    // Rotates Vector3.one, whose length is sqrt(3), so the result length is dist
-                    // times about 1.73. For example, dist 1 gives about 1.73. The origin is not
+                    // Rotates a unit vector, so the result length is dist. The origin is not
                     // added.
-                    return rot * Vector3.one * dist;
+                    return rot * Vector3.forward * dist;
                 }
                 case OffsetType.Fixed:
                 {
