@@ -12,9 +12,6 @@ public class DeliverQuest : Quest {
     public DeliverQuest(Zone zone, Inventory rewardInventory, Item deliveryItem, int score) : base(rewardInventory) {
         _zoneToDeliverTo = zone;
         _deliveryItem = deliveryItem;
-        // Runs in the constructor, before Begin assigns a hero, so _hero must already be set by
-        // the base constructor.
-        _hero.Inventory.AddItem(deliveryItem);
         _score = score;
     }
 
@@ -33,6 +30,10 @@ public class DeliverQuest : Quest {
 
     public override void Begin(Hero hero) {
         base.Begin(hero);
+        // The hero takes the item from the quest giver only when the quest begins, so the trial
+        // quests that BuildQuestDialog builds to check a reward move nothing.
+        QuestGiver.Instance.Inventory.RemoveItem(_deliveryItem);
+        _hero.Inventory.AddItem(_deliveryItem);
         TravelToZone(_zoneToDeliverTo);
         Debug.Log("Delivery quest issued: " + hero.Name + " to the " + _zoneToDeliverTo.name + " to deliver " + _deliveryItem.name);
     }
@@ -45,5 +46,6 @@ public class DeliverQuest : Quest {
     protected override void Success() {
         base.Success();
         _hero.Inventory.RemoveItem(_deliveryItem);
+        PopupManager.ShowDialog("Quest Complete!\n\n" + _hero.Name + " has delivered the " + _deliveryItem.name + " to the " + _zoneToDeliverTo.name + ".", _deliveryItem.IconSprite, new DialogOption("Splendid!", SingletonBehaviour<GameManager>.Instance.QuestCompletionAcknowledgement));
     }
 }

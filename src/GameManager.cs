@@ -110,7 +110,7 @@ public class GameManager : SingletonBehaviour<GameManager> {
                 _trader = new Trader(5);
 
                 SingletonBehaviour<AudioManager>.Instance.PlayRandomSound(SingletonBehaviour<AudioManager>.Instance.traderSounds);
-                PopupManager.ShowDialog("A new trader has arrived!\n\nEnjoy your stock exchanging activities...", SingletonBehaviour<ResourceManager>.Instance.traderSprite, new DialogOption("Capital!", TraderArrivalAcknowledgement));
+                PopupManager.ShowDialog("A new trader has arrived!\n\nEnjoy your stock exchanging activities...", SingletonBehaviour<ResourceManager>.Instance.traderSprite, new Game.DialogOption("Capital!", TraderArrivalAcknowledgement));
 
                 // Trading starts only after the dialog is acknowledged, which moves to TradeVisit.
                 _state = GameState.WaitingToTrade;

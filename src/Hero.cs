@@ -25,7 +25,7 @@ public class Hero {
         _name = RandomUtils.Choose(ResourceManager.HeroNames.names) + " " + RandomUtils.Choose(ResourceManager.HeroNames.descriptors);
         _inventory = new Inventory();
         _colour = RandomUtils.Choose(ResourceManager.PersonColours);
-        FloatRange skillRange = new FloatRange(0.7f, 1.3f);
+        RangeFloat skillRange = new RangeFloat(0.7f, 1.3f);
         _fightingSkill = skillRange.ChooseRandom();
         // Greed is a second roll times skill, ranging from 0.49 to 1.69, so skilled heroes tend to
         // demand more.
@@ -77,7 +77,8 @@ public class Hero {
     }
 
     public void ShowMan() {
-        // Each call makes a new figure; BeginQuest hides only the latest one.
+        // Each call replaces the hero's previous figure, so BeginQuest leaves none behind.
+        if (_universalMan != null) _universalMan.Dissapear();
         _universalMan = ((GameObject)GameObject.Instantiate(SingletonBehaviour<ResourceManager>.Instance.universalManPrefab)).GetComponent<UniversalMan>();
         _universalMan.SetHero(this);
         _universalMan.Appear();

@@ -7,8 +7,8 @@ using System.Collections.Generic;
 /// </summary>
 public class HeroManager : SingletonBehaviour<HeroManager> {
 	[SerializeField] private GameObject universalManPrefab;
-	[SerializeField] private FloatRange _dispatchCooldown;
-	[SerializeField] private FloatRange _newHeroSpawnCooldown;
+	[SerializeField] private RangeFloat _dispatchCooldown;
+	[SerializeField] private RangeFloat _newHeroSpawnCooldown;
 	[SerializeField] private int _desiredHeroCount = 3;
 	[SerializeField] private Sprite[] m_Shoulder;
 

@@ -170,6 +170,15 @@ public class RangeFloat : IJsonSerializable
         return value;
     }
 
+    /// <summary>
+    /// A random value from the minimum to the maximum, both included.
+    /// </summary>
+    /// <returns>The random value.</returns>
+    public float ChooseRandom()
+    {
+        return UnityEngine.Random.Range(Minimum, Maximum);
+    }
+
     public override string ToString()
     {
         return string.Format("Min: {0}, Max: {1}", Minimum, Maximum);

@@ -8,7 +8,7 @@ public class Trader {
     /// Each item's price is rolled once, between 70% and 130% of its value, and then cached so it
     /// stays the same while trading.
     /// </summary>
-    FloatRange _priceModifier = new FloatRange(0.7f, 1.3f);
+    RangeFloat _priceModifier = new RangeFloat(0.7f, 1.3f);
 
     Dictionary<Item, int> _prices = new Dictionary<Item, int>();
 

@@ -143,7 +143,7 @@ public class Zone : ScriptableObject {
 	public void KillEnemy(Enemy enemy, Hero hero) {
 		foreach (EnemyGroup group in _enemyGroups) {
 			if(group.enemy == enemy) {
-				GameManager.Score += enemy.Level;
+				QuestGiver.Instance.Score += enemy.Level;
 
 				Debug.Log (enemy.name + " was killed by " + hero.Name + " in " + name);
 

@@ -47,8 +47,9 @@ namespace Game
       {
         m_Counter.Initialize(0, int.MaxValue, inventoryOther.Gold);
       }
-      // Resetting to zero matters because each change applies only the difference from this value.
-      _previousDelta = 0;
+      // Starts from the counter's value (the other side's gold in a trade), because each change
+      // applies only the difference from this value.
+      _previousDelta = m_Counter.Value;
     }
 
     void OnEnable()

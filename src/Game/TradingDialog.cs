@@ -87,22 +87,22 @@ namespace Game
         }
 
         /// <summary>
-        /// Rejects a transfer when the side receiving gold cannot pay. For example, with a trader
-        /// holding 30 gold and a Delta of 20, an item worth 15 into the player inventory gives 30 -
-        /// 20 - 15 = -5 and is refused.
+        /// Rejects a transfer when the side that pays for the item cannot. The inventory is the one
+        /// the item leaves, and the gold shifted so far is already in both balances. For example,
+        /// with a trader holding 10 gold, an item worth 15 out of the player inventory is refused.
         /// </summary>
         public bool Validator(Inventory inventory, Item item)
         {
             if (inventory == _playerInventory)
             {
-                if (_traderInventory.Gold - m_GoldShifter.Delta - GetItemValue(item) < 0)
+                if (_traderInventory.Gold - GetItemValue(item) < 0)
                 {
                     return false;
                 }
             }
             else
             {
-                if (_playerInventory.Gold + m_GoldShifter.Delta - GetItemValue(item) < 0)
+                if (_playerInventory.Gold - GetItemValue(item) < 0)
                 {
                     return false;
                 }

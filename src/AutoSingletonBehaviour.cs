@@ -1,0 +1,21 @@
+using UnityEngine;
+
+/// <summary>
+/// Like SingletonBehaviour, but Instance creates a GameObject holding the component when the scene
+/// has none, so it works from code that runs before or outside any scene set-up.
+/// </summary>
+public class AutoSingletonBehaviour<T> : MonoBehaviour where T : MonoBehaviour {
+	static T _instance;
+
+	public static T Instance {
+		get {
+			if (_instance == null) {
+				_instance = FindObjectOfType<T>();
+			}
+			if (_instance == null) {
+				_instance = new GameObject(typeof(T).Name).AddComponent<T>();
+			}
+			return _instance;
+		}
+	}
+}

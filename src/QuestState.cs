@@ -1,0 +1,7 @@
+public enum QuestState {
+	NotStarted,
+	Travelling,
+	Working,
+	Completed,
+	Failed
+}
