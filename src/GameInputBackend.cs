@@ -302,7 +302,7 @@ public class GameInputBackend<T> where T : struct, IComparable, IConvertible, IF
             {
                 case ControlScheme.Keyboard:
                     if (Gamepad.IsGamepadAvailable(_playerIndex))
-                        if (Gamepad.GetButtonDown(Gamepad.Button.A, 0) || Gamepad.GetAnalog(Gamepad.Analog.Left, 0, true).sqrMagnitude > 0.55f)
+                        if (Gamepad.GetButtonDown(Gamepad.Button.A, _playerIndex) || Gamepad.GetAnalog(Gamepad.Analog.Left, _playerIndex, true).sqrMagnitude > 0.55f)
                             _controlScheme = ControlScheme.Gamepad;
                     break;
                 case ControlScheme.Gamepad:

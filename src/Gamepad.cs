@@ -259,7 +259,7 @@ public class Gamepad
                 }
             }
 
-            if (_mapping.DPadType == GamepadMappings.DPadType.SeparateAxis)
+            if (_mapping.DPadType == GamepadMappings.DPadType.Axis)
             {
                 switch (button)
                 {
@@ -277,7 +277,7 @@ public class Gamepad
 
             // The Button trigger type is not handled here, so it reaches GetButtonRaw through the
             // button dictionary.
-            if (_mapping.TriggerType == GamepadMappings.TriggerType.Default || _mapping.TriggerType == GamepadMappings.TriggerType.SeparateAxis)
+            if (_mapping.TriggerType == GamepadMappings.TriggerType.SingleAxis || _mapping.TriggerType == GamepadMappings.TriggerType.SeparateAxis)
             {
                 switch (button)
                 {
@@ -318,7 +318,7 @@ public class Gamepad
                 }
             }
 
-            if (_mapping.DPadType == GamepadMappings.DPadType.SeparateAxis)
+            if (_mapping.DPadType == GamepadMappings.DPadType.Axis)
             {
                 switch (button)
                 {
@@ -334,7 +334,7 @@ public class Gamepad
                 }
             }
 
-            if (_mapping.TriggerType == GamepadMappings.TriggerType.Default || _mapping.TriggerType == GamepadMappings.TriggerType.SeparateAxis)
+            if (_mapping.TriggerType == GamepadMappings.TriggerType.SingleAxis || _mapping.TriggerType == GamepadMappings.TriggerType.SeparateAxis)
             {
                 switch (button)
                 {
@@ -375,7 +375,7 @@ public class Gamepad
                 }
             }
 
-            if (_mapping.DPadType == GamepadMappings.DPadType.SeparateAxis)
+            if (_mapping.DPadType == GamepadMappings.DPadType.Axis)
             {
                 switch (button)
                 {
@@ -391,7 +391,7 @@ public class Gamepad
                 }
             }
 
-            if (_mapping.TriggerType == GamepadMappings.TriggerType.Default || _mapping.TriggerType == GamepadMappings.TriggerType.SeparateAxis)
+            if (_mapping.TriggerType == GamepadMappings.TriggerType.SingleAxis || _mapping.TriggerType == GamepadMappings.TriggerType.SeparateAxis)
             {
                 switch (button)
                 {
@@ -542,7 +542,7 @@ public class Gamepad
                 }
             }
 
-            if (_mapping.TriggerType == GamepadMappings.TriggerType.Default)
+            if (_mapping.TriggerType == GamepadMappings.TriggerType.SingleAxis)
             {
                 switch (axis)
                 {
@@ -551,7 +551,7 @@ public class Gamepad
                         return (applyDeadZone && value < _axisDeadZone) ? 0f : value;
 
                     case Axis.RightTrigger:
-                        // With the Default trigger type both triggers share one axis: the left
+                        // With the SingleAxis trigger type both triggers share one axis: the left
                         // trigger reads positive and the right trigger negative. Negating the
                         // left-trigger axis turns a right pull into a positive value. For example,
                         // a raw value of -0.8 gives a right trigger of 0.8 and a left trigger of
@@ -599,7 +599,7 @@ public class Gamepad
             // per update. DownThisFrame and UpThisFrame therefore last exactly one update. The
             // axes are read without a dead zone because the 0.65 threshold already sits above the
             // 0.25 dead zone.
-            if (_mapping.DPadType == GamepadMappings.DPadType.SeparateAxis)
+            if (_mapping.DPadType == GamepadMappings.DPadType.Axis)
             {
                 _dPadDownAxisState = GetPressedState(_dPadDownAxisState, GetAxis(Axis.DPadY, false) < -_axisThreshold);
                 _dPadUpAxisState = GetPressedState(_dPadUpAxisState, GetAxis(Axis.DPadY, false) > _axisThreshold);
@@ -613,7 +613,7 @@ public class Gamepad
                 _rightTriggerAxisState = GetPressedState(_rightTriggerAxisState, GetAxis(Axis.RightTrigger, false) > _axisThreshold);
             }
 
-            if (_mapping.TriggerType == GamepadMappings.TriggerType.Default)
+            if (_mapping.TriggerType == GamepadMappings.TriggerType.SingleAxis)
             {
                 _leftTriggerAxisState = GetPressedState(_leftTriggerAxisState, GetAxis(Axis.LeftTrigger, false) > _axisThreshold);
                 // This matches the shared-axis rule in GetAxis: a right trigger pull drives the

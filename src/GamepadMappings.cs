@@ -239,13 +239,12 @@ public class GamepadMappings
         {Gamepad.Button.RightStick, KeyCode.JoystickButton9}
     });
     /// <summary>
-    /// On OSX the triggers have their own axes, 5 and 6, yet the layout is still marked SingleAxis.
-    /// No d-pad axes are listed, so the d-pad is read from buttons 5 to 8 even though DPadType says
-    /// Axis. Stick clicks are unmapped here.
+    /// On OSX the triggers have their own axes, 5 and 6, and no d-pad axes are listed, so the d-pad
+    /// is read from buttons 5 to 8. Stick clicks are unmapped here.
     /// </summary>
     public static readonly GamepadMapping Xbox360_OSX = new GamepadMapping(
-                                                            TriggerType.SingleAxis,
-                                                            DPadType.Axis,
+                                                            TriggerType.SeparateAxis,
+                                                            DPadType.Button,
                                                             new Dictionary<Gamepad.Axis, int>(_axisComparer)
     {
         {Gamepad.Axis.LeftAnalogX, 1},
