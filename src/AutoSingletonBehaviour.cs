@@ -14,6 +14,8 @@ public class AutoSingletonBehaviour<T> : MonoBehaviour where T : MonoBehaviour {
 			}
 			if (_instance == null) {
 				_instance = new GameObject(typeof(T).Name).AddComponent<T>();
+				// Kept across scene loads, so what registered with it stays registered.
+				DontDestroyOnLoad(_instance.gameObject);
 			}
 			return _instance;
 		}

@@ -30,11 +30,12 @@ public static class CSV {
 	}
 
 	/// <summary>
-	/// The same fields as an array of at least count entries; missing fields are null.
+	/// The same fields as an array; count is the number of fields expected, and a shorter row keeps
+	/// only its own.
 	/// </summary>
 	public static string[] ParseLine(string line, int count) {
-		List<string> fields = ParseLine(line);
-		while (fields.Count < count) { fields.Add(null); }
+		List<string> fields = new List<string>(count);
+		fields.AddRange(ParseLine(line));
 		return fields.ToArray();
 	}
 }

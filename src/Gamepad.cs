@@ -439,15 +439,15 @@ public class Gamepad
             switch (analog)
             {
                 case Analog.DPad:
-                    value = new Vector2(GetAxis(Axis.DPadX), GetAxis(Axis.DPadY));
+                    value = new Vector2(GetAxis(Axis.DPadX, applyDeadZone), GetAxis(Axis.DPadY, applyDeadZone));
                     break;
 
                 case Analog.Left:
-                    value = new Vector2(GetAxis(Axis.LeftAnalogX), GetAxis(Axis.LeftAnalogY));
+                    value = new Vector2(GetAxis(Axis.LeftAnalogX, applyDeadZone), GetAxis(Axis.LeftAnalogY, applyDeadZone));
                     break;
 
                 case Analog.Right:
-                    value = new Vector2(GetAxis(Axis.RightAnalogX), GetAxis(Axis.RightAnalogY));
+                    value = new Vector2(GetAxis(Axis.RightAnalogX, applyDeadZone), GetAxis(Axis.RightAnalogY, applyDeadZone));
                     break;
             }
 

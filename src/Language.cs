@@ -120,8 +120,7 @@ public static class Language {
 			_strings = new Dictionary<string, string> ();
 			while (!reader.EndOfStream) {
 				string[] parsedLine = CSV.ParseLine(reader.ReadLine (), header.Length);
-				// Rows with a blank key are skipped. ParseLine pads short rows with nulls, which Get
-				// returns as empty text.
+				// Rows with a blank key, or too short to reach the language column, are skipped.
 				if (!string.IsNullOrEmpty(parsedLine[0]) && languageIndex < parsedLine.Length) {
 					_strings.Add(parsedLine[0].Trim ().ToUpper(), parsedLine[languageIndex]);
 				}

@@ -291,7 +291,12 @@ namespace PelviVio {
         #endregion
 
         public override JsonElement DeepCopy() {
-            return new JsonArray(this);
+            JsonArray copy = new JsonArray(_elements.Count);
+            foreach (JsonElement element in _elements) {
+                copy.Add(element.DeepCopy());
+            }
+
+            return copy;
         }
 
         /// <summary>

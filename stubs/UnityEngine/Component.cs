@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Component (a part of a GameObject) and Behaviour (a component that can be disabled).
+// Stand-in for the Unity engine: Component (a part of a GameObject) and Behaviour (the base of scripts and sound sources).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -40,22 +40,5 @@ namespace UnityEngine
 
     public class Behaviour : Component
     {
-        internal bool m_Enabled = true;
-
-        /// <summary>On a live active object, enabling sends OnEnable and disabling OnDisable.</summary>
-        public bool enabled
-        {
-            get { return m_Enabled; }
-            set
-            {
-                if (m_Enabled == value) return;
-                m_Enabled = value;
-                if (this is MonoBehaviour mb && mb.m_Awoken && !m_Asset && !m_Destroyed && m_GameObject.activeInHierarchy)
-                {
-                    if (value) mb.Wake();
-                    else mb.SendDisable();
-                }
-            }
-        }
     }
 }

@@ -9,10 +9,7 @@ namespace UnityEngine
         // [0] is always the object's RectTransform.
         internal List<Component> m_Components = new List<Component>();
         internal bool m_ActiveSelf = true;
-
-        public GameObject() : this("New Game Object")
-        {
-        }
+        [NonSerialized] internal bool m_DontDestroyOnLoad;
 
         public GameObject(string name)
         {

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: the host's side of it (frames, scenes, assets, input, output), see notes/host-api.md.
+// Stand-in for the Unity engine: the host's side of it (frames, scenes, assets, input, output).
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -38,7 +38,7 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Ends every object of the current scene (OnDisable, OnDestroy), runs the builder with messages held, then
+        /// Ends every object of the current scene (OnDisable, OnDestroy) but those DontDestroyOnLoad keeps, runs the builder with messages held, then
         /// wakes what it built that is active, in creation order.
         /// </summary>
         public static void LoadScene(string name)
@@ -93,7 +93,7 @@ namespace UnityEngine
 
         // --- serialized fields ---
 
-        /// <summary>Sets a field by name, any access modifier, searching base classes; numbers convert to the field's type.</summary>
+        /// <summary>Sets a field by name, any access modifier, searching base classes.</summary>
         public static void Set(object target, string field, object value)
         {
             const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
@@ -101,8 +101,6 @@ namespace UnityEngine
             {
                 FieldInfo f = t.GetField(field, flags);
                 if (f == null) continue;
-                if (value is IConvertible && f.FieldType.IsPrimitive && !f.FieldType.IsInstanceOfType(value))
-                    value = Convert.ChangeType(value, f.FieldType);
                 f.SetValue(target, value);
                 return;
             }

@@ -24,7 +24,7 @@ namespace UnityEngine
             return c;
         }
 
-        // Awake once, then OnEnable if enabled and still active.
+        // Awake once, then OnEnable if still active.
         internal void Wake()
         {
             if (m_Destroyed || m_Asset) return;
@@ -33,7 +33,7 @@ namespace UnityEngine
                 m_Awoken = true;
                 World.Send(this, "Awake");
             }
-            if (m_Enabled && !m_OnEnableSent && !m_Destroyed && m_GameObject.activeInHierarchy)
+            if (!m_OnEnableSent && !m_Destroyed && m_GameObject.activeInHierarchy)
             {
                 m_OnEnableSent = true;
                 World.Send(this, "OnEnable");

@@ -47,19 +47,21 @@ namespace UnityEngine
 
         public static T FindObjectOfType<T>() where T : Object
         {
-            return (T)FindObjectOfType(typeof(T));
-        }
-
-        public static Object FindObjectOfType(Type type)
-        {
             foreach (GameObject go in World.Objects)
             {
                 if (go.m_Destroyed || !go.activeInHierarchy) continue;
-                if (type.IsInstanceOfType(go)) return go;
+                if (go is T found) return found;
                 foreach (Component c in go.m_Components)
-                    if (!c.m_Destroyed && type.IsInstanceOfType(c)) return c;
+                    if (!c.m_Destroyed && c is T t) return t;
             }
             return null;
+        }
+
+        /// <summary>Keeps the object (a component's GameObject) when Application.LoadLevel changes scene.</summary>
+        public static void DontDestroyOnLoad(Object target)
+        {
+            GameObject go = target is Component c ? c.m_GameObject : target as GameObject;
+            if (go != null) go.m_DontDestroyOnLoad = true;
         }
 
         // A destroyed object compares equal to null, as in Unity.

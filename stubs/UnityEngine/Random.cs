@@ -1,11 +1,12 @@
-// Stand-in for the Unity engine: UnityEngine.Random, backed by one System.Random the host seeds.
+// Stand-in for the Unity engine: UnityEngine.Random, backed by one System.Random the host may seed.
 using System;
 
 namespace UnityEngine
 {
     public static class Random
     {
-        private static System.Random s_Rng = new System.Random(0);
+        // Seeded from the clock at start, as Unity does; Host.Reset seeds 0.
+        private static System.Random s_Rng = new System.Random((int)DateTime.Now.Ticks);
 
         public static void InitState(int seed)
         {

@@ -17,29 +17,22 @@ namespace UnityEngine
         /// <summary>A request that is done from the next frame on.</summary>
         public static ResourceRequest LoadAsync<T>(string path) where T : Object
         {
-            return new ResourceRequest(Load(path, typeof(T)));
+            return new ResourceRequest();
         }
     }
 
     public class ResourceRequest : YieldInstruction
     {
-        private readonly Object m_Asset;
         private readonly long m_Frame;
 
-        internal ResourceRequest(Object asset)
+        internal ResourceRequest()
         {
-            m_Asset = asset;
             m_Frame = World.FrameCount;
         }
 
         public bool isDone
         {
             get { return World.FrameCount > m_Frame; }
-        }
-
-        public Object asset
-        {
-            get { return m_Asset; }
         }
     }
 }

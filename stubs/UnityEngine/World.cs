@@ -149,7 +149,7 @@ namespace UnityEngine
 
         private static bool Running(MonoBehaviour mb)
         {
-            return mb.m_Awoken && mb.m_Enabled && !mb.m_Destroyed && mb.m_GameObject.activeInHierarchy;
+            return mb.m_Awoken && !mb.m_Destroyed && mb.m_GameObject.activeInHierarchy;
         }
 
         private static void Broadcast(string message)
@@ -202,7 +202,7 @@ namespace UnityEngine
             if (!Scenes.TryGetValue(name, out Action build)) throw new ArgumentException("No scene registered as '" + name + "'.");
             Application.s_IsPlaying = true;
             foreach (GameObject go in Objects.ToArray())
-                if (go.transform.m_Parent == null) DestroyNow(go);
+                if (go.transform.m_Parent == null && !go.m_DontDestroyOnLoad) DestroyNow(go);
             DestroyQueue.RemoveAll(o => o.m_Destroyed);
             SceneName = name;
             int first = Objects.Count;

@@ -125,6 +125,7 @@ public class InputTests
         SetAxis("Joy2 Axis 3", -0.8f);
         Frame();
         Assert.Equal(new Vector2(0, -0.5f), Gamepad.GetAnalog(Gamepad.Analog.Left, 0));
+        Assert.Equal(new Vector2(0.2f, -0.5f), Gamepad.GetAnalog(Gamepad.Analog.Left, 0, applyDeadZone: false));
         Assert.True(Gamepad.GetButtonDown(B.DPadUp, 0) && Gamepad.GetButtonDown(B.RightTrigger, 0));
         Assert.Equal(0.8f, Gamepad.GetAxis(Gamepad.Axis.RightTrigger, 1));
         Assert.Equal(0f, Gamepad.GetAxis(Gamepad.Axis.LeftTrigger, 1));
@@ -136,6 +137,18 @@ public class InputTests
         SetAxis("Joy1 Axis 6", 0.5f);
         Frame();
         Assert.True(Gamepad.GetButtonUp(B.DPadUp, 0) && !Gamepad.GetButton(B.DPadUp, 0));
+    }
+
+    [Fact]
+    public void Pads_StayPolledAcrossASceneLoad()
+    {
+        ResetWithPads();
+        RegisterScene("Next", () => { });
+        Application.LoadLevel("Next");
+        Frame();
+        JoystickNames = new[] { "GS GAMEPAD" };
+        Hold(true, K.Joystick1Button0);
+        Assert.True(Gamepad.IsGamepadAvailable(0) && Gamepad.GetButtonDown(B.A, 0));
     }
 
     [Fact]

@@ -32,6 +32,9 @@ namespace Game.Tests
             Assert.Equal(compact, Json.SerializeFromElement(element));
             Assert.Equal(compact, Parse(compact).ToString());
             Assert.Equal(compact, element.DeepCopy().ToString());
+            JsonElement nested = Parse("[[1]]"), copy = nested.DeepCopy();
+            nested.AsJsonArray()[0].AsJsonArray().Add(9);
+            Assert.Equal("[[1]]", copy.ToString());
             var pairs = new List<KeyValuePair<string, JsonElement>>(element.AsJsonObject());
             Assert.Equal(new[] { "a", "b" }, pairs.ConvertAll(p => p.Key));
             Assert.Equal(12345678901L, pairs[0].Value.AsJsonArray()[2].AsLong());

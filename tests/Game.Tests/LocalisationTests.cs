@@ -26,7 +26,7 @@ public class LocalisationTests
         Assert.Equal("Say \"hi\"", Language.Get(" Quote "));
         Language.LoadLanguage("De");
         Assert.Equal("Hallo, Welt", Language.Get("GREETING"));
-        Assert.Equal("", Language.Get("short"));
+        Assert.Equal("Localization not found: SHORT", Language.Get("short"));
     }
 
     [Fact]
@@ -65,9 +65,9 @@ public class LocalisationTests
     }
 
     [Fact]
-    public void CsvParseLine_SplitsOutsideQuotes_AndPadsToCount()
+    public void CsvParseLine_SplitsOutsideQuotes_AndKeepsAShortRowShort()
     {
         Assert.Equal(new[] { "a", "b,c", "", "x\"y", "" }, CSV.ParseLine("a,\"b,c\",,\"x\"\"y\","));
-        Assert.Equal(new[] { "k", null, null }, CSV.ParseLine("k", 3));
+        Assert.Equal(new[] { "k" }, CSV.ParseLine("k", 3));
     }
 }

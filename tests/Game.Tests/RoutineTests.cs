@@ -77,6 +77,8 @@ namespace Game.Tests
             Assert.Equal(RoutineStatus.Canceled, delay.Status);
             Assert.Equal(RoutineStatus.Canceled, viaLinked.Status);
             Assert.Equal(RoutineStatus.Faulted, otherToken.Status);
+            // Linked to a token that is already cancelled: cancelled at once.
+            Assert.True(RoutineCancellationSource.CreateLinkedTokenSource(source.Token).IsCancellationRequested);
         }
 
         [Fact]
