@@ -34,8 +34,6 @@ public static class CSV {
 	/// only its own.
 	/// </summary>
 	public static string[] ParseLine(string line, int count) {
-		List<string> fields = new List<string>(count);
-		fields.AddRange(ParseLine(line));
-		return fields.ToArray();
+		return ParseLine(line).ToArray();
 	}
 }

@@ -38,8 +38,8 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Ends every object of the current scene (OnDisable, OnDestroy) but those DontDestroyOnLoad keeps, runs the builder with messages held, then
-        /// wakes what it built that is active, in creation order.
+        /// Ends every object of the current scene (OnDisable, OnDestroy) but those DontDestroyOnLoad keeps, runs the
+        /// builder with messages held, then wakes what it built that is active, in creation order.
         /// </summary>
         public static void LoadScene(string name)
         {

@@ -44,11 +44,6 @@ namespace UnityEngine
         internal void Sleep()
         {
             World.StopCoroutines(this);
-            SendDisable();
-        }
-
-        internal void SendDisable()
-        {
             if (!m_OnEnableSent) return;
             m_OnEnableSent = false;
             World.Send(this, "OnDisable");
