@@ -7,9 +7,10 @@ public class EnemyGroup {
     public bool discovered;
 
     /// <summary>
-    /// Remembers the starting count as the level that respawning refills to.
+    /// Remembers the starting count as the level that respawning refills to. Serialized with the
+    /// group, so a group set up in the inspector or loaded from an asset keeps it.
     /// </summary>
-    int _desiredCount;
+    [SerializeField] int _desiredCount;
     float _timeTillRespawn;
 
     public EnemyGroup(Enemy enemy, int count) {

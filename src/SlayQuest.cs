@@ -43,8 +43,8 @@ public class SlayQuest : Quest {
 	}
 
 	protected override void WorkingUpdate() {
-		// If the zone runs out of this enemy before the quota is met, the quest stays in Working
-		// and never finishes.
+		// If the zone runs out of this enemy before the quota is met, the hero comes home with the
+		// kills made so far.
 		if(_killZone.HasLivingEnemy(_enemy)) {
 			_fightTimeRemaining -= Time.deltaTime;
 			if(_fightTimeRemaining <= 0) {
@@ -63,6 +63,8 @@ public class SlayQuest : Quest {
 					Failure();	
 				}
 			}
+		} else {
+			TravelToZone(ZoneManager.Instance.HomeZone);
 		}
 	}
 

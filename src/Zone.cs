@@ -128,7 +128,8 @@ public class Zone : ScriptableObject {
 	}
 
 	public string Discover() {
-        name = _oldName;
+        // Only a hidden zone has a saved name; the home zone is never hidden and keeps its own.
+        if (_oldName != string.Empty) name = _oldName;
 
 		string message = name + " has been discovered!";
 		Debug.Log(message);

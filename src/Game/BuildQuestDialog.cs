@@ -95,8 +95,8 @@ namespace Game
         /// </summary>
         private Inventory _playerInventory;
         /// <summary>
-        /// Created in Awake and replaced with a new inventory after a quest is issued, so the
-        /// issued quest keeps its own reward instance.
+        /// Created in Awake and replaced with a new inventory on each Show and after a quest is
+        /// issued, so the issued quest keeps its own reward instance.
         /// </summary>
         private Inventory _reward;
         private Item _collectableItem;
@@ -219,11 +219,14 @@ namespace Game
         public override void Show()
         {
             // Cloned on every Show, so reward and delivery choices made on an earlier opening are
-            // not carried into this one.
+            // not carried into this one: the old delivery item goes back to the old copy before
+            // the clone, and the reward starts empty.
+            DeliverItem = null;
+            this._reward = new Inventory();
             this._playerInventory = QuestGiver.Instance.Inventory.CloneInventory();
             // Resets to no quest type, which also hides all detail panels and the issue button.
             SetQuestType(QuestType.None);
-            CheckSubmission();
+            CheckReward();
             base.Show();
         }
 
@@ -303,6 +306,11 @@ namespace Game
             }
 
             m_EnemyButton.interactable = _zone.EnemyGroups.Count > 0;
+            // An enemy chosen for another zone is dropped when this zone has none of it alive.
+            if (_enemy != null && !_zone.HasLivingEnemy(_enemy))
+            {
+                SetEnemy(null);
+            }
             // Undiscovered zones show the explore sprite, except the home tile, which always shows
             // its own map icon.
             m_ZoneIcon.sprite = _zone.Discovered || _zone.IsHomeTile ? _zone.MapIcon : m_ExploreSprite;
@@ -347,10 +355,11 @@ namespace Game
 
         /// <summary>
         /// Each quest type needs its own required fields plus a non-empty reward. When these are
-        /// missing, the issue container keeps whatever state it had before.
+        /// missing, the issue container is hidden.
         /// </summary>
         private void CheckSubmission()
         {
+            m_IssueQuestContainer.gameObject.SetActive(false);
             switch (_questType)
             {
                 case QuestType.Explore:
@@ -459,12 +468,14 @@ namespace Game
                 // The issued quest keeps the old reward inventory, and a new empty one is used for
                 // the next quest.
                 _reward = new Inventory();
+                // The hero has taken the delivery item, so it does not go back to the working
+                // inventory.
+                this._deliverItem = null;
                 SetQuestType(QuestType.None);
                 SetZone(null);
                 SetEnemy(null);
                 SetCollectableItem(null);
-                // The delivery item is already null after SetQuestType, so nothing is returned to
-                // the working inventory here.
+                // The delivery item is already null here, so this only hides its icon.
                 SetDeliverItem(null);
                 CheckReward();
             }

@@ -76,9 +76,9 @@ namespace Game
             this.m_Max = maxValue;
             this.Value = startingAmount;
 
-            // Writes the raw starting amount, which can differ from the clamped Value when the
-            // amount lies outside the range.
-            m_Text.text = startingAmount.ToString();
+            // Writes the clamped Value, since the setter skips the text when the value is
+            // unchanged.
+            m_Text.text = _value.ToString(CultureInfo.InvariantCulture);
         }
     }
 

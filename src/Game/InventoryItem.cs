@@ -82,6 +82,12 @@ namespace Game
       {
         GridElement.ContainerChanged -= GridElementOnContainerChanged;
       }
+      // The tooltip sits under the transfer object, so it would outlive an item destroyed while
+      // hovered.
+      if (_popup != null)
+      {
+        Destroy(_popup.gameObject);
+      }
 
     }
 

@@ -79,6 +79,7 @@ public class GameFlowTests : GameFlowBase
         Do("click RewardButton");
         Do(Enumerable.Repeat("click MoreGold", 10).ToArray());
         Do("click RewardAccept");
+        Assert.Equal(11, Obj("BuildQuest").GetComponent<BuildQuestDialog>().Reward.Gold);
         Assert.Equal("ISSUE QUEST!", Text("IssueButton"));
         Assert.Contains("Explore quest issued", Do("click IssueButton"));
         Assert.Equal(GameState.Waiting, GameManager.State);
@@ -372,6 +373,59 @@ public class GameFlowTests : GameFlowBase
         Assert.Equal("They fled the " + far.name + " in terror and shame!", far.Explore(1));
         Assert.Equal(-50, QuestGiver.Instance.Score);
         Assert.Empty(far.EnemyGroups);
+        var home = ZoneManager.Instance.HomeZone;
+        string name = home.name;
+        home.Explore();
+        Assert.Equal(name, home.name);
+    }
+
+    [Fact]
+    public void SlayQuest_ComesHome_WhenTheZoneRunsOutOfTheEnemy()
+    {
+        var (zone, enemy) = Hunt();
+        zone.EnemyGroups[0].count = 1;
+        Issue("Slay", zone, 30, "click EnemyButton", "click EnemyChoice", "click MoreEnemies");
+        Until(() => GameManager.State == GameState.QuestCompletion, 10);
+        Host.Run(0.8f);
+        Assert.Contains("has murdered 1 " + enemy.name + ".", Quoted(Do("show"), "Message"));
+    }
+
+    [Fact]
+    public void BuildQuest_DropsAnEnemyNotInTheNewZone_AndShowsTheIssueButtonOnlyForACompleteQuest()
+    {
+        var (zone, enemy) = Hunt();
+        var empty = ZoneManager.Instance.ZoneMap[3, 2];
+        empty.Explore();
+        GameManager.Instance.DiscoverItem(enemy.DropReward);
+        Do("click TypeButton", "click Slay", "click ZoneButton");
+        Click(Tile(zone));
+        Do("click EnemyButton", "click EnemyChoice", "click RewardButton", "click MoreGold", "click RewardAccept", "click ZoneButton");
+        Click(Tile(empty));
+        Assert.Equal("Hidden", Obj("EnemyButton").GetComponent<Image>().sprite.name);
+        Assert.False(Obj("IssueContainer").activeSelf);
+        Do("click ZoneButton");
+        Click(Tile(zone));
+        Do("click EnemyButton", "click EnemyChoice");
+        Assert.True(Obj("IssueContainer").activeSelf);
+        Do("click TypeButton", "click Collect");
+        Assert.False(Obj("IssueContainer").activeSelf);
+    }
+
+    [Fact]
+    public void ReopeningTheBuildDialog_StartsWithAnEmptyReward_AndNoDeliveryItemTwice()
+    {
+        Round();
+        ZoneManager.Instance.ZoneMap[1, 2].Explore();
+        QuestGiver.Instance.Inventory.AddItem(ResourceManager.Items[0]);
+        GameManager.Instance.EnableQuestType(QuestType.Deliver);
+        Demand();
+        Do("click TypeButton", "click Deliver", "click DeliverButton", "click ItemChoice");
+        Do("click RewardButton", "click MoreGold", "click RewardAccept", "key Space", "click TradeAccept");
+        Demand();
+        Assert.True(Obj("BuildQuest").GetComponent<BuildQuestDialog>().Reward.IsEmpty);
+        Assert.Equal("Hidden", Obj("RewardButton").GetComponent<Image>().sprite.name);
+        Do("click TypeButton", "click Deliver", "click DeliverButton");
+        Assert.Single(Do("show").Split('\n'), l => l.Contains("\"Sword\""));
     }
 
     [Fact]
