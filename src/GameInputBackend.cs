@@ -56,6 +56,8 @@ public class GameInputBackend<T> where T : struct, IComparable, IConvertible, IF
     {
         get
         {
+            if (!_enableInput) return Vector2.zero;
+
             switch (_controlScheme)
             {
                 case ControlScheme.Gamepad:
@@ -83,6 +85,8 @@ public class GameInputBackend<T> where T : struct, IComparable, IConvertible, IF
     {
         get
         {
+            if (!_enableInput) return Vector2.zero;
+
             switch (_controlScheme)
             {
                 case ControlScheme.Gamepad:

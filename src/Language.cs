@@ -116,16 +116,17 @@ public static class Language {
 			}
 			if (languageIndex == 0) { throw new UnityException("Language not found: " + languageKey); }
 
-			// Duplicate keys in the file make Add throw.
-			_strings = new Dictionary<string, string> ();
+			// Duplicate keys in the file make Add throw, before anything loaded is replaced.
+			Dictionary<string, string> strings = new Dictionary<string, string> ();
 			while (!reader.EndOfStream) {
 				string[] parsedLine = CSV.ParseLine(reader.ReadLine (), header.Length);
 				// Rows with a blank key, or too short to reach the language column, are skipped.
 				if (!string.IsNullOrEmpty(parsedLine[0]) && languageIndex < parsedLine.Length) {
-					_strings.Add(parsedLine[0].Trim ().ToUpper(), parsedLine[languageIndex]);
+					strings.Add(parsedLine[0].Trim ().ToUpper(), parsedLine[languageIndex]);
 				}
 			}
 			// Set only after every row is read.
+			_strings = strings;
 			_currentLanguageKey = languageKey;
 		}
 	}

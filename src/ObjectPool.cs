@@ -256,6 +256,8 @@ public class ObjectPool : SingletonBehaviour<ObjectPool> {
 		/// Returns a game object to the pool.
 		/// </summary>
 		public void Return(GameObject gameObject) {
+			// An object that Shrink took out of the pool while it was handed out is destroyed.
+			if (!_allGameObjects.Contains(gameObject)) { Object.Destroy(gameObject); return; }
 			// Moved back under the pool container before deactivating, so it is stored in the
 			// pool's local space again.
 			gameObject.transform.parent = _parentTransform;
@@ -297,16 +299,18 @@ public class ObjectPool : SingletonBehaviour<ObjectPool> {
 		}
 
 		/// <summary>
-		/// Removes the most recently added instance of the game object from the pool.
+		/// Removes the most recently added unused instance of the game object from the pool, so
+		/// an object still handed out is not destroyed under its caller. With every instance in
+		/// use, the most recent one leaves the pool and is destroyed when it is returned.
 		/// </summary>
 		public void Shrink() {
 			// Does nothing on an empty pool.
 			if (_poolSize > 0) {
-				GameObject go = _allGameObjects.Pop();
+				GameObject go = _allGameObjects.FindLast(_unusedGameObjects.Contains) ?? _allGameObjects[_allGameObjects.Count - 1];
+				_allGameObjects.Remove(go);
 				// Also dropped from the unused list, so the destroyed object is never handed out
 				// again.
-				_unusedGameObjects.Remove(go);
-				Object.Destroy(go);
+				if (_unusedGameObjects.Remove(go)) Object.Destroy(go);
 				_poolSize--;
 			}
 		}

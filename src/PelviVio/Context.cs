@@ -3,7 +3,7 @@ using UnityEngine;
 
 namespace PelviVio
 {
-    [SerializeField]
+    [Serializable]
     public struct Context
         : ISerializationCallbackReceiver, IJsonSerializableNew, IEquatable<Context>, IComparable<Context>
     {

@@ -138,7 +138,7 @@ namespace PelviVio {
                 return _elements[index];
             }
             set {
-                _elements[index] = value;
+                _elements[index] = value ?? JsonNull.Instance;
             }
         }
 
@@ -499,12 +499,20 @@ namespace PelviVio {
             return result;
         }
         
+        /// <summary>
+        /// Equal when both hold equal elements in the same order.
+        /// </summary>
         public override Boolean Equals(Object obj) {
-            return this == obj || obj is JsonArray && _elements.Equals(((JsonArray) obj)._elements);
+            return this == obj || obj is JsonArray && System.Linq.Enumerable.SequenceEqual(_elements, ((JsonArray) obj)._elements);
         }
 
         public override Int32 GetHashCode() {
-            return _elements.GetHashCode();
+            Int32 hash = 17;
+            foreach (JsonElement element in _elements) {
+                hash = hash * 31 + element.GetHashCode();
+            }
+
+            return hash;
         }
 
         /// <summary>

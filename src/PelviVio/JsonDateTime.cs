@@ -36,7 +36,7 @@ namespace PelviVio
 
         public JsonDateTime(int ticks)
         {
-            m_Value = new DateTime(ticks).ToString(_PARSE_FORMAT);
+            m_Value = new DateTime(ticks).ToString(_PARSE_FORMAT, CultureInfo.InvariantCulture);
         }
 
         #endregion constructors
@@ -71,7 +71,7 @@ namespace PelviVio
         {
             return new JsonDateTime
                    {
-                       m_Value = dateTime.ToString(_PARSE_FORMAT)
+                       m_Value = dateTime.ToString(_PARSE_FORMAT, CultureInfo.InvariantCulture)
                    };
         }
 
@@ -84,8 +84,8 @@ namespace PelviVio
         {
             get
             {
-                // DateTime => Implicit Conversion => JsonDateTime
-                JsonDateTime jsonDateTime = DateTime.Now;
+                // DateTime => Implicit Conversion => JsonDateTime, in UTC as the format's 'Z' says
+                JsonDateTime jsonDateTime = DateTime.UtcNow;
 
                 return jsonDateTime;
             } // get

@@ -441,9 +441,8 @@ namespace PelviVio
             
             taskThread.Start();
 
-            // This loop never exits by itself; it relies on BasicRoutine stopping at the first
-            // yielded TResult, and a caller that keeps calling MoveNext gets the same result
-            // again.
+            // The loop ends after the result is yielded; BasicRoutine stops at a yielded TResult,
+            // and a null result ends the coroutine, which also completes it with a null Result.
             while (true)
             {
                 if (taskThread.IsAlive)
@@ -462,8 +461,9 @@ namespace PelviVio
                     {
                         // If TResult is a reference type and func returned null, the "is TResult"
                         // test in BasicRoutine fails, so the null is passed on as a plain frame
-                        // yield and this line repeats every frame.
+                        // yield and the break below then ends the coroutine.
                         yield return result;
+                        yield break;
                     }
                 }
             }
@@ -564,6 +564,13 @@ namespace PelviVio
                 }
                 catch (Exception exception)
                 {
+                    // A Successful or Completed handler that throws after a normal end reaches the
+                    // engine, as on the result path, and does not make the routine Faulted.
+                    if (this.Status == RoutineStatus.RanToCompletion)
+                    {
+                        throw;
+                    }
+
                     // Only unexpected exceptions are logged; cancellations pass without a log
                     // entry.
                     UnityEngine.Debug.LogError(exception);

@@ -489,6 +489,11 @@ namespace PelviVio
 				}
 				catch (Exception e)
 				{
+					// A Successful or Completed handler that throws after a normal end reaches the
+					// engine and does not make the routine Faulted.
+					if (Status == RoutineStatus.RanToCompletion)
+						throw;
+
 					// Any other exception is logged to the Unity console before the routine is
 					// marked Faulted. It does not propagate to Unity, so callers must check Status
 					// or Exception to see it.

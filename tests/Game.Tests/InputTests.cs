@@ -48,6 +48,10 @@ public class InputTests
         Assert.True(input.GetButtonDown(Act.Jump) && input.GetButton(Act.Fire));
         Assert.Equal(new Vector2(0, 1), input.LeftAxis);
         Assert.Equal(new Vector2(3, 0), input.RightAxis);
+        input.DisableInput();
+        Assert.Equal(Vector2.zero, input.LeftAxis);
+        Assert.Equal(Vector2.zero, input.RightAxis);
+        input.EnableInput();
 
         JoystickNames = new[] { "GS GAMEPAD" };
         SetAxis("Joy1 Axis 1", 0.8f);

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Runtime.CompilerServices;
 using PelviVio;
 using Xunit;
@@ -35,6 +36,8 @@ namespace Game.Tests
             JsonElement nested = Parse("[[1]]"), copy = nested.DeepCopy();
             nested.AsJsonArray()[0].AsJsonArray().Add(9);
             Assert.Equal("[[1]]", copy.ToString());
+            nested.AsJsonArray()[0] = null;
+            Assert.Equal("[null]", nested.ToString());
             var pairs = new List<KeyValuePair<string, JsonElement>>(element.AsJsonObject());
             Assert.Equal(new[] { "a", "b" }, pairs.ConvertAll(p => p.Key));
             Assert.Equal(12345678901L, pairs[0].Value.AsJsonArray()[2].AsLong());
@@ -135,6 +138,25 @@ namespace Game.Tests
             Assert.Equal("\"2007-06-15T20:56:30Z\"", text);
             Assert.Equal(date, (DateTime) dateBack);
             Assert.ThrowsAny<ArgumentException>(() => dateBack.FromJsonElement(Parse("5")));
+
+            // Written in the Gregorian calendar whatever the culture, and Now in UTC as the Z says.
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            string zone = Environment.GetEnvironmentVariable("TZ");
+            try
+            {
+                CultureInfo.CurrentCulture = new CultureInfo("th-TH");
+                JsonDateTime thai = date;
+                Assert.Equal(date, (DateTime) thai);
+                Environment.SetEnvironmentVariable("TZ", "Asia/Tokyo");
+                TimeZoneInfo.ClearCachedData();
+                Assert.InRange((DateTime) dateBack.Now, DateTime.UtcNow.AddMinutes(-1), DateTime.UtcNow.AddMinutes(1));
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+                Environment.SetEnvironmentVariable("TZ", zone);
+                TimeZoneInfo.ClearCachedData();
+            }
         }
 
         [Fact]
@@ -175,6 +197,17 @@ namespace Game.Tests
             Assert.Equal(text, pair.Key);
             Assert.Equal(text, Parse(new JsonPrimitive(text).ToString()).AsString());
             Assert.Equal("/é\U0001F600", Parse("\"\\/\\u00e9\\uD83D\\uDE00\"").AsString());
+        }
+
+        [Fact]
+        public void JsonArraysWithEqualElementsInOrderAreEqual()
+        {
+            var one = new JsonPrimitive(1);
+            JsonElement a = new JsonArray { one, Parse("[null]") }, b = new JsonArray { one, Parse("[null]") };
+
+            Assert.True(a.Equals(b));
+            Assert.Equal(a.GetHashCode(), b.GetHashCode());
+            Assert.False(a.Equals(new JsonArray { Parse("[null]"), one }));
         }
 
         [Fact]

@@ -48,10 +48,21 @@ public class PoolTests
         var (bullet, other) = Setup(3);
         var log = new List<string>();
         Host.Output = log.Add;
+        var held = ObjectPool.Instantiate(bullet);
         ObjectPool.SetPoolSize(bullet, 1);
         Host.Frame();
+        Assert.True(held != null);
+        ObjectPool.Destroy(held);
         Assert.Equal(1, ObjectPool.GetPoolSize(bullet));
         Assert.Equal(1, Host.Roots[0].transform.GetChild(0).childCount);
+        // A shrink past the objects handed out lets them go; each is destroyed when returned.
+        held = ObjectPool.Instantiate(bullet);
+        ObjectPool.SetPoolSize(bullet, 0);
+        Host.Frame();
+        Assert.True(held != null);
+        ObjectPool.Destroy(held);
+        Host.Frame();
+        Assert.True(held == null);
         Assert.Throws<ArgumentOutOfRangeException>(() => ObjectPool.SetPoolSize(bullet, -1));
 
         var made = ObjectPool.Instantiate(other);

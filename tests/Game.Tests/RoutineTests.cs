@@ -132,13 +132,16 @@ namespace Game.Tests
             routine.Successful += r => typedSuccess = r.Result;
             RetroRoutine<int> next = routine.ContinueWithTask(r => r.Result + 1);
             RetroRoutine<int> failed = RetroRoutine<int>.StartResult(host, Fail());
-            RunUntil(() => next.IsDone && failed.IsDone);
+            RetroRoutine<string> none = RetroRoutine<string>.TaskResult(host, () => null);
+            RunUntil(() => next.IsDone && failed.IsDone && none.IsDone);
 
             Assert.Equal(RoutineStatus.RanToCompletion, routine.Status);
             Assert.Equal(42, typedSuccess);
             Assert.Equal(43, next.Result);
             Assert.Equal(RoutineStatus.Faulted, failed.Status);
             Assert.Throws<InvalidOperationException>(() => failed.Result);
+            Assert.Equal(RoutineStatus.RanToCompletion, none.Status);
+            Assert.Null(none.Result);
         }
 
         [Fact]
