@@ -71,8 +71,9 @@ namespace Game
         #region Private Methods
 
         /// <summary>
-        /// Delta is the gold moving toward the player. Moving an item into the player's inventory
-        /// lowers it by the item's value, and moving one out raises it.
+        /// Delta is the gold moving from the player to the trader, and the inventory is the one the
+        /// item leaves. Moving an item into the player's inventory raises it by the item's value,
+        /// and moving one out lowers it.
         /// </summary>
         private void OnTransferHandler(Inventory inventory, Item item)
         {
