@@ -207,6 +207,10 @@ public class ObjectPool : SingletonBehaviour<ObjectPool> {
 
 		List<GameObject> _allGameObjects = new List<GameObject>();
 		List<GameObject> _unusedGameObjects = new List<GameObject>();
+		/// <summary>
+		/// Objects that Shrink took out of the pool while they were handed out.
+		/// </summary>
+		List<GameObject> _releasedGameObjects = new List<GameObject>();
 		
 		/// <summary>
 		/// SetSize fills the pool right away with inactive instances.
@@ -257,7 +261,7 @@ public class ObjectPool : SingletonBehaviour<ObjectPool> {
 		/// </summary>
 		public void Return(GameObject gameObject) {
 			// An object that Shrink took out of the pool while it was handed out is destroyed.
-			if (!_allGameObjects.Contains(gameObject)) { Object.Destroy(gameObject); return; }
+			if (_releasedGameObjects.Remove(gameObject)) { Object.Destroy(gameObject); return; }
 			// Moved back under the pool container before deactivating, so it is stored in the
 			// pool's local space again.
 			gameObject.transform.parent = _parentTransform;
@@ -310,7 +314,7 @@ public class ObjectPool : SingletonBehaviour<ObjectPool> {
 				_allGameObjects.Remove(go);
 				// Also dropped from the unused list, so the destroyed object is never handed out
 				// again.
-				if (_unusedGameObjects.Remove(go)) Object.Destroy(go);
+				if (_unusedGameObjects.Remove(go)) Object.Destroy(go); else _releasedGameObjects.Add(go);
 				_poolSize--;
 			}
 		}
