@@ -193,8 +193,8 @@ public class RangeFloat : IJsonSerializable
         
         // Minimum is read first, so a stored max below min drags Minimum down. A missing "max"
         // becomes 0, so a JSON holding only "min": 3 loads as 0..0.
-        Minimum = obj.Get("min", (float)0);
-        Maximum = obj.Get("max", (float)0);
+        Minimum = obj.Get("min", 0f);
+        Maximum = obj.Get("max", 0f);
     }
 
     public JsonObject ToJsonObject()

@@ -99,9 +99,9 @@ namespace PelviVio
 
             // Missing keys fall back to white, one second and the default ease, matching the
             // constructor defaults.
-            m_ValueA = (JsonColor)obj.Get("value_a", JsonColor.White);
-            m_ValueB = (JsonColor)obj.Get("value_b", JsonColor.White);
-            m_Time = obj.Get("time", (float)1);
+            m_ValueA = obj.Get("value_a", JsonColor.White);
+            m_ValueB = obj.Get("value_b", JsonColor.White);
+            m_Time = obj.Get("time", 1f);
             m_Curve = obj.Get("curve", JsonAnimationCurve.DefaultEase);
         }
 

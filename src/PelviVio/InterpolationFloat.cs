@@ -95,9 +95,9 @@ namespace PelviVio
 
             // These defaults mirror the field initialisers, so a missing key yields the same state
             // as a new instance.
-            m_ValueA = obj.Get("value_a", (float)0);
-            m_ValueB = obj.Get("value_b", (float)1);
-            m_Time = obj.Get("time", (float)1);
+            m_ValueA = obj.Get("value_a", 0f);
+            m_ValueB = obj.Get("value_b", 1f);
+            m_Time = obj.Get("time", 1f);
             m_Curve = obj.Get("curve", JsonAnimationCurve.DefaultEase);
         }
 

@@ -97,9 +97,9 @@ namespace PelviVio
             }
 
             // Absent values fall back to identity, one second and the default ease curve.
-            m_ValueA = (JsonQuaternion)obj.Get("value_a", JsonQuaternion.Identity);
-            m_ValueB = (JsonQuaternion)obj.Get("value_b", JsonQuaternion.Identity);
-            m_Time = obj.Get("time", (float)1);
+            m_ValueA = obj.Get("value_a", JsonQuaternion.Identity);
+            m_ValueB = obj.Get("value_b", JsonQuaternion.Identity);
+            m_Time = obj.Get("time", 1f);
             m_Curve = obj.Get("curve", JsonAnimationCurve.DefaultEase);
         }
 

@@ -93,9 +93,9 @@ namespace PelviVio
             }
 
             // Each missing key falls back to the same default the constructor uses.
-            m_ValueA = (JsonVector2)obj.Get("value_a", JsonVector2.Zero);
-            m_ValueB = (JsonVector2)obj.Get("value_b", JsonVector2.Zero);
-            m_Time = obj.Get("time", (float)1);
+            m_ValueA = obj.Get("value_a", JsonVector2.Zero);
+            m_ValueB = obj.Get("value_b", JsonVector2.Zero);
+            m_Time = obj.Get("time", 1f);
             m_Curve = obj.Get("curve", JsonAnimationCurve.DefaultEase);
         }
 

@@ -95,9 +95,9 @@ namespace PelviVio
             }
 
             // Missing keys fall back to zero vectors, one second and the default ease curve.
-            m_ValueA = (JsonVector3)obj.Get("value_a", JsonVector3.Zero);
-            m_ValueB = (JsonVector3)obj.Get("value_b", JsonVector3.Zero);
-            m_Time = obj.Get("time", (float)1);
+            m_ValueA = obj.Get("value_a", JsonVector3.Zero);
+            m_ValueB = obj.Get("value_b", JsonVector3.Zero);
+            m_Time = obj.Get("time", 1f);
             m_Curve = obj.Get("curve", JsonAnimationCurve.DefaultEase);
         }
 

@@ -93,9 +93,9 @@ namespace PelviVio
             }
 
             // Defaults for absent keys match the constructor defaults.
-            m_ValueA = (JsonVector4)obj.Get("value_a", JsonVector4.Zero);
-            m_ValueB = (JsonVector4)obj.Get("value_b", JsonVector4.Zero);
-            m_Time = obj.Get("time", (float)1);
+            m_ValueA = obj.Get("value_a", JsonVector4.Zero);
+            m_ValueB = obj.Get("value_b", JsonVector4.Zero);
+            m_Time = obj.Get("time", 1f);
             m_Curve = obj.Get("curve", JsonAnimationCurve.DefaultEase);
         }
 

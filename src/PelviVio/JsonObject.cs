@@ -35,7 +35,7 @@ namespace PelviVio {
         /// Stores the result of the value's ToJsonObject.
         /// </summary>
         public void Add(String key, IJsonSerializable value) {
-            Add(key, value == null ? null : (JsonElement) value.ToJsonObject());
+            Add(key, value == null ? null : value.ToJsonObject());
         }
 
         public void Add(String key, Single value) {

@@ -100,9 +100,9 @@ namespace PelviVio
                 throw new System.ArgumentNullException("obj");
             }
             
-            FixedOffset = obj.Get("fixed_offset", (float)0);
-            InnerRadius = obj.Get("inner_radius", (float)0);
-            OuterRadius = obj.Get("outer_radius", (float)1);
+            FixedOffset = obj.Get("fixed_offset", 0f);
+            InnerRadius = obj.Get("inner_radius", 0f);
+            OuterRadius = obj.Get("outer_radius", 1f);
             // The type is stored as its integer value, and 0 is used when the key is missing.
             Type = (OffsetType)obj.Get("offset_type", 0);
 		}

@@ -104,9 +104,9 @@ namespace PelviVio
                 throw new System.ArgumentNullException("obj");
             }
             
-            FixedOffset = (JsonVector2)obj.Get("fixed_offset", JsonVector2.Zero);
-            InnerRadius = obj.Get("inner_radius", (float)0);
-            OuterRadius = obj.Get("outer_radius", (float)1);
+            FixedOffset = obj.Get("fixed_offset", JsonVector2.Zero);
+            InnerRadius = obj.Get("inner_radius", 0f);
+            OuterRadius = obj.Get("outer_radius", 1f);
             // The offset type is saved as an int, and 0 is used when the key is absent.
             Type = (OffsetType)obj.Get("offset_type", 0);
 		}

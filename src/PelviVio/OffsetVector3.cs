@@ -102,9 +102,9 @@ namespace PelviVio
                 throw new System.ArgumentNullException("obj");
             }
             
-            FixedOffset = (JsonVector3)obj.Get("fixed_offset", JsonVector3.Zero);
-            InnerRadius = obj.Get("inner_radius", (float)0);
-            OuterRadius = obj.Get("outer_radius", (float)1);
+            FixedOffset = obj.Get("fixed_offset", JsonVector3.Zero);
+            InnerRadius = obj.Get("inner_radius", 0f);
+            OuterRadius = obj.Get("outer_radius", 1f);
             // The type is read back from its int value, defaulting to 0.
             Type = (OffsetType)obj.Get("offset_type", 0);
 		}
