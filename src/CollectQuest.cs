@@ -45,7 +45,7 @@ public class CollectQuest : Quest {
     }
 
     Zone FindZoneWithItem() {
-        foreach (Zone zone in SingletonBehaviour<ZoneManager>.Instance.Zones) {
+        foreach (Zone zone in ZoneManager.Instance.Zones) {
             foreach (EnemyGroup group in zone.EnemyGroups) {
                 if (!group.discovered) continue;
 
@@ -73,7 +73,7 @@ public class CollectQuest : Quest {
                     if (getsDrop) _numberOfItemsCollected++;
                     // Equality check relies on the count going up by at most one per kill.
                     if (_numberOfItemsCollected == _numberOfItemsRequired) {
-                        TravelToZone(SingletonBehaviour<ZoneManager>.Instance.HomeZone);
+                        TravelToZone(ZoneManager.Instance.HomeZone);
                     }
                     else {
                         StartWork();
@@ -100,12 +100,12 @@ public class CollectQuest : Quest {
         base.Success();
         string text = "Collect quest complete!\n\n";
         text += _hero.Name + " drops off " + _numberOfItemsCollected + " " + _item.name + " with a " + RandomUtils.Choose(ResourceManager.DropFlavorEvents) + ".";
-        PopupManager.ShowDialog(text, _item.IconSprite, new DialogOption("Eggsalad!", SingletonBehaviour<GameManager>.Instance.QuestCompletionAcknowledgement));
+        PopupManager.ShowDialog(text, _item.IconSprite, new DialogOption("Eggsalad!", GameManager.Instance.QuestCompletionAcknowledgement));
 
         // Adds the required count, not the collected count; the two are equal when the quest ends
         // normally.
         for (int count = 0; count < _numberOfItemsRequired; count++) {
-            SingletonBehaviour<QuestGiver>.Instance.Inventory.AddItem(_item);
+            QuestGiver.Instance.Inventory.AddItem(_item);
         }
     }
 }

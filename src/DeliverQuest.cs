@@ -25,7 +25,7 @@ public class DeliverQuest : Quest {
     int GetTravelFee() {
         // Fee is 50 per unit of travel time, ten times the explore fee, so distant deliveries are
         // refused more often.
-        return (int)(50 * SingletonBehaviour<ZoneManager>.Instance.CalculateTravelTime(SingletonBehaviour<ZoneManager>.Instance.HomeZone, _zoneToDeliverTo));
+        return (int)(50 * ZoneManager.Instance.CalculateTravelTime(ZoneManager.Instance.HomeZone, _zoneToDeliverTo));
     }
 
     public override void Begin(Hero hero) {
@@ -40,12 +40,12 @@ public class DeliverQuest : Quest {
 
     protected override void StartWork() {
         // Arriving at the zone counts as the delivery; work is just turning around for home.
-        TravelToZone(SingletonBehaviour<ZoneManager>.Instance.HomeZone);
+        TravelToZone(ZoneManager.Instance.HomeZone);
     }
 
     protected override void Success() {
         base.Success();
         _hero.Inventory.RemoveItem(_deliveryItem);
-        PopupManager.ShowDialog("Quest Complete!\n\n" + _hero.Name + " has delivered the " + _deliveryItem.name + " to the " + _zoneToDeliverTo.name + ".", _deliveryItem.IconSprite, new DialogOption("Splendid!", SingletonBehaviour<GameManager>.Instance.QuestCompletionAcknowledgement));
+        PopupManager.ShowDialog("Quest Complete!\n\n" + _hero.Name + " has delivered the " + _deliveryItem.name + " to the " + _zoneToDeliverTo.name + ".", _deliveryItem.IconSprite, new DialogOption("Splendid!", GameManager.Instance.QuestCompletionAcknowledgement));
     }
 }

@@ -22,7 +22,7 @@ public class ExploreQuest : Quest {
 
     int GetTravelFee() {
         // Fee is 5 per unit of travel time from the home zone, truncated to int.
-        return (int)(5 * SingletonBehaviour<ZoneManager>.Instance.CalculateTravelTime(SingletonBehaviour<ZoneManager>.Instance.HomeZone, _zoneToExplore));
+        return (int)(5 * ZoneManager.Instance.CalculateTravelTime(ZoneManager.Instance.HomeZone, _zoneToExplore));
     }
 
     public override void Begin(Hero hero) {
@@ -35,7 +35,7 @@ public class ExploreQuest : Quest {
         // Counts down only while working in the target zone; StartWork sets the timer first.
         _exploreTimeRemaining -= Time.deltaTime;
         if (_exploreTimeRemaining <= 0.0f) {
-            TravelToZone(SingletonBehaviour<ZoneManager>.Instance.HomeZone);
+            TravelToZone(ZoneManager.Instance.HomeZone);
         }
     }
 
@@ -50,6 +50,6 @@ public class ExploreQuest : Quest {
         text += _hero.Name + " has returned.\n\n";
         // What is revealed depends on the hero's level at return time.
         text += _zoneToExplore.Explore(_hero.Level);
-        PopupManager.ShowDialog(text, new DialogOption("Great!", SingletonBehaviour<GameManager>.Instance.QuestCompletionAcknowledgement));
+        PopupManager.ShowDialog(text, new DialogOption("Great!", GameManager.Instance.QuestCompletionAcknowledgement));
     }
 }

@@ -99,7 +99,7 @@ public class GameManager : SingletonBehaviour<GameManager> {
             _timeWaited += Time.deltaTime;
             // Fires once, on the frame that crosses half time, adding one extra hero.
             if (_prevTimeWaited <= _gameLength / 2.0f && _timeWaited >= _gameLength / 2.0f) {
-                if (_prevTimeWaited != _timeWaited) SingletonBehaviour<HeroManager>.Instance.DesiredHeroCount += 1;
+                if (_prevTimeWaited != _timeWaited) HeroManager.Instance.DesiredHeroCount += 1;
             }
 
             _nextTraderArrival -= Time.deltaTime;
@@ -109,8 +109,8 @@ public class GameManager : SingletonBehaviour<GameManager> {
                 _traderVisitDelay *= UnityEngine.Random.Range(1.0f, 1.05f);
                 _trader = new Trader(5);
 
-                SingletonBehaviour<AudioManager>.Instance.PlayRandomSound(SingletonBehaviour<AudioManager>.Instance.traderSounds);
-                PopupManager.ShowDialog("A new trader has arrived!\n\nEnjoy your stock exchanging activities...", SingletonBehaviour<ResourceManager>.Instance.traderSprite, new Game.DialogOption("Capital!", TraderArrivalAcknowledgement));
+                AudioManager.Instance.PlayRandomSound(AudioManager.Instance.traderSounds);
+                PopupManager.ShowDialog("A new trader has arrived!\n\nEnjoy your stock exchanging activities...", ResourceManager.Instance.traderSprite, new Game.DialogOption("Capital!", TraderArrivalAcknowledgement));
 
                 // Trading starts only after the dialog is acknowledged, which moves to TradeVisit.
                 _state = GameState.WaitingToTrade;
@@ -124,9 +124,9 @@ public class GameManager : SingletonBehaviour<GameManager> {
         // Space grants three copies of the first enemy's drop and opens a trade visit at once, in
         // any state.
         if (Input.GetKeyDown(KeyCode.Space)) {
-            SingletonBehaviour<QuestGiver>.Instance.Inventory.AddItem((Item)Instantiate(ResourceManager.Enemies[0].DropReward));
-            SingletonBehaviour<QuestGiver>.Instance.Inventory.AddItem((Item)Instantiate(ResourceManager.Enemies[0].DropReward));
-            SingletonBehaviour<QuestGiver>.Instance.Inventory.AddItem((Item)Instantiate(ResourceManager.Enemies[0].DropReward));
+            QuestGiver.Instance.Inventory.AddItem((Item)Instantiate(ResourceManager.Enemies[0].DropReward));
+            QuestGiver.Instance.Inventory.AddItem((Item)Instantiate(ResourceManager.Enemies[0].DropReward));
+            QuestGiver.Instance.Inventory.AddItem((Item)Instantiate(ResourceManager.Enemies[0].DropReward));
             _trader = new Trader(5);
             _state = GameState.TradeVisit;
         }
@@ -166,17 +166,17 @@ public class GameManager : SingletonBehaviour<GameManager> {
 
         // The list is always empty here, so every zone is a candidate.
         if (validZones.Count == 0) {
-            validZones = SingletonBehaviour<ZoneManager>.Instance.Zones;
+            validZones = ZoneManager.Instance.Zones;
         }
         Zone targetZone = RandomUtils.Choose(validZones);
         Quest quest = new ExploreQuest(targetZone, new Inventory(), 50);
-        SingletonBehaviour<QuestManager>.Instance.IssueQuest(quest, HeroManager.Instance.ActiveHero);
+        QuestManager.Instance.IssueQuest(quest, HeroManager.Instance.ActiveHero);
     }
 
     void IssueSlayQuest() {
         Enemy enemy = RandomUtils.Choose(_knownEnemies);
         List<Zone> zonesWithEnemy = new List<Zone>();
-        foreach (Zone zone in SingletonBehaviour<ZoneManager>.Instance.Zones) {
+        foreach (Zone zone in ZoneManager.Instance.Zones) {
             foreach (EnemyGroup group in zone.EnemyGroups) {
                 if (group.enemy == enemy) {
                     zonesWithEnemy.Add(zone);
@@ -192,14 +192,14 @@ public class GameManager : SingletonBehaviour<GameManager> {
 
         // Random.Range with ints excludes the maximum, so 3 to 9 enemies.
         Quest quest = new SlayQuest(zoneToSendHeroTo, new Inventory(), enemy, UnityEngine.Random.Range(3, 10), 50);
-        SingletonBehaviour<QuestManager>.Instance.IssueQuest(quest, HeroManager.Instance.ActiveHero);
+        QuestManager.Instance.IssueQuest(quest, HeroManager.Instance.ActiveHero);
     }
 
     void IssueCollectQuest() {
         Enemy enemy = RandomUtils.Choose(_knownEnemies);
         // 3 to 9 items; the upper bound is exclusive.
         Quest quest = new CollectQuest(new Inventory(), enemy.DropReward, UnityEngine.Random.Range(3, 10), 50);
-        SingletonBehaviour<QuestManager>.Instance.IssueQuest(quest, HeroManager.Instance.ActiveHero);
+        QuestManager.Instance.IssueQuest(quest, HeroManager.Instance.ActiveHero);
     }
 
     public bool DiscoverEnemy(Enemy enemy) {

@@ -79,7 +79,7 @@ public class Hero {
     public void ShowMan() {
         // Each call replaces the hero's previous figure, so BeginQuest leaves none behind.
         if (_universalMan != null) _universalMan.Dissapear();
-        _universalMan = ((GameObject)GameObject.Instantiate(SingletonBehaviour<ResourceManager>.Instance.universalManPrefab)).GetComponent<UniversalMan>();
+        _universalMan = ((GameObject)GameObject.Instantiate(ResourceManager.Instance.universalManPrefab)).GetComponent<UniversalMan>();
         _universalMan.SetHero(this);
         _universalMan.Appear();
     }
