@@ -204,7 +204,7 @@ public class Gamepad
         _axisDeadZoneSquared = _axisDeadZone * _axisDeadZone;
 
         Update();
-        UpdatePump.Register(new UpdatePump.UpdateMethod(Update), UpdateMethodType.Update);
+        UpdatePump.Register(Update, UpdateMethodType.Update);
     }
 
     public bool IsAvailable

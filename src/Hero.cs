@@ -90,7 +90,7 @@ public class Hero {
 
 
     public void KillStuff(Enemy enemy, int numberOfEnemy, bool getsAward) {
-        if (numberOfEnemy < 0.0f) {
+        if (numberOfEnemy < 0) {
             throw new Exception("No. Just, no.");
         }
         float xpMultiplier = 80.0f;

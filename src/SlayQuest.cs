@@ -96,6 +96,6 @@ public class SlayQuest : Quest {
             displayText += "\n\n";
 			displayText += _hero.Name + " was clutching a " + _enemy.DropReward.name;
         }
-        PopupManager.ShowDialog(displayText, _enemy.SelectionIcon, new Game.DialogOption[] { new Game.DialogOption("Groovy!", GameManager.Instance.QuestCompletionAcknowledgement) });
+        PopupManager.ShowDialog(displayText, _enemy.SelectionIcon, new Game.DialogOption("Groovy!", GameManager.Instance.QuestCompletionAcknowledgement));
 	}
 }
