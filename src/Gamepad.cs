@@ -777,8 +777,8 @@ public class GamepadMapping
 
     /// <summary>
     /// Each joystick has 20 button KeyCodes, starting at 350, 370, 390 and 410. For example, player
-    /// 2 (index 2) button 3 gives 393. Button numbers outside 0–19, or an index outside 0–3, return
-    /// KeyCode 0.
+    /// 3 (index 2) button 3 gives 393. Button numbers outside 0–19, or an index outside 0–3, return
+    /// KeyCode.None.
     /// </summary>
     private KeyCode GetKeyCode(int buttonNumber, int playerIndex)
     {
@@ -798,7 +798,7 @@ public class GamepadMapping
             }
         }
 
-        return 0;
+        return KeyCode.None;
     }
 
     /// <summary>
@@ -813,16 +813,16 @@ public class GamepadMapping
         const int G2K0 = 390;
         const int G3K0 = 410;
 
-        const int G0K19 = 330; 
+        const int AnyK0 = 330; 
 
-        if (keyCode >= (KeyCode)G0K19 && keyCode <= (KeyCode)(G0K19 + 19))
+        if (keyCode >= (KeyCode)AnyK0 && keyCode <= (KeyCode)(AnyK0 + 19))
         {
             switch (playerIndex)
             {
-                case 0: return (KeyCode)(G0K0 + (keyCode - (KeyCode)(G0K19)));
-                case 1: return (KeyCode)(G1K0 + (keyCode - (KeyCode)(G0K19)));
-                case 2: return (KeyCode)(G2K0 + (keyCode - (KeyCode)(G0K19)));
-                case 3: return (KeyCode)(G3K0 + (keyCode - (KeyCode)(G0K19)));
+                case 0: return (KeyCode)(G0K0 + (keyCode - (KeyCode)(AnyK0)));
+                case 1: return (KeyCode)(G1K0 + (keyCode - (KeyCode)(AnyK0)));
+                case 2: return (KeyCode)(G2K0 + (keyCode - (KeyCode)(AnyK0)));
+                case 3: return (KeyCode)(G3K0 + (keyCode - (KeyCode)(AnyK0)));
             }
         }
 
