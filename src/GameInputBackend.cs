@@ -61,10 +61,10 @@ public class GameInputBackend<T> where T : struct, IComparable, IConvertible, IF
             switch (_controlScheme)
             {
                 case ControlScheme.Gamepad:
-                    // On the keyboard scheme, opposite keys cancel out. Holding Up and Right gives
-                    // (1, 1), which is not normalised, so diagonals have a length of about 1.41.
                     return Gamepad.GetAnalog(Gamepad.Analog.Left, _playerIndex, true);
                 case ControlScheme.Keyboard:
+                    // On the keyboard scheme, opposite keys cancel out. Holding Up and Right gives
+                    // (1, 1), which is not normalised, so diagonals have a length of about 1.41.
                     Vector2 vector = Vector2.zero;
                     // Key order is up, right, down, left, matching SetLeftAxisKeys.
                     if (Input.GetKey(_leftAxisKeys[0])) vector.y++;

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Marker only, with no data. The class name differs from its file name.
+/// Marker only, with no data.
 /// </summary>
 public class NotNegativeAttribute : PropertyAttribute {
 

@@ -80,10 +80,6 @@ namespace Game
         private IntegerCounter m_CollectCounter;
 
         #region Private Variables
-        /// <summary>
-        /// Holds a working copy of the quest giver's inventory, taken fresh on each Show, so items
-        /// picked for delivery or reward come out of the copy and not the real inventory.
-        /// </summary>
         private GameState _previousState;
 
         private QuestType _questType;

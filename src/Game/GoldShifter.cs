@@ -39,7 +39,7 @@ namespace Game
       m_OtherValueText.text = _inventoryOther.Gold.ToString();
       if (isShop)
       {
-        // A shop allows a negative delta so gold can flow either way; a trade starts at the other
+        // A shop allows a negative delta so gold can flow either way; a reward starts at the other
         // side's gold and cannot go below zero.
         m_Counter.Initialize(int.MinValue, int.MaxValue, 0);
       }
@@ -47,7 +47,7 @@ namespace Game
       {
         m_Counter.Initialize(0, int.MaxValue, inventoryOther.Gold);
       }
-      // Starts from the counter's value (the other side's gold in a trade), because each change
+      // Starts from the counter's value (the other side's gold for a reward), because each change
       // applies only the difference from this value.
       _previousDelta = m_Counter.Value;
     }
@@ -72,7 +72,7 @@ namespace Game
       if (_isShop)
       {
         _inventoryOther.AddGold(integerCounter.Value - _previousDelta);
-        // In a shop the player pays exactly what the other side gains; in a trade only the other
+        // In a shop the player pays exactly what the other side gains; for a reward only the other
         // side changes.
         _inventoryPlayer.RemoveGold(integerCounter.Value - _previousDelta);
       }

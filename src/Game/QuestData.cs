@@ -8,13 +8,11 @@ namespace Game {
     /// </summary>
     [Serializable]
     public class QuestData {
-        // Fields
         [SerializeField]
         private QuestType m_Type;
         [SerializeField]
         private Sprite m_IconSprite;
 
-        // Properties
         public QuestType Type {
             get {
                 return this.m_Type;

@@ -60,8 +60,8 @@ namespace PelviVio
 		}
 
 		/// <summary>
-		/// Only the Start overloads assert their arguments. The other factories pass them through
-		/// unchecked.
+		/// Only the Start overloads and WhenAll with an array assert their arguments. The other
+		/// factories pass them through unchecked.
 		/// </summary>
 		public static RetroRoutine Start(MonoBehaviour monoBehaviour, IEnumerator coroutine)
 		{
