@@ -476,9 +476,9 @@ namespace PelviVio {
             for (Int32 index = 0; index < _elements.Count; index++) {
                 // For a reference T, default is null, so each element gets a fresh instance. For a
                 // value T, the zeroed default is used.
-                T type = default(T) == null ? new T() : default(T);
-                type.FromJsonObject(_elements[index].AsJsonObject());
-                result[index] = type;
+                T item = default(T) == null ? new T() : default(T);
+                item.FromJsonObject(_elements[index].AsJsonObject());
+                result[index] = item;
             }
 
             return result;
@@ -491,9 +491,9 @@ namespace PelviVio {
         public T[] AsScriptableObjectArray<T>() where T : UnityEngine.ScriptableObject, IJsonSerializable {
             T[] result = new T[_elements.Count];
             for (Int32 index = 0; index < _elements.Count; index++) {
-                T type = UnityEngine.ScriptableObject.CreateInstance<T>();
-                type.FromJsonObject(_elements[index].AsJsonObject());
-                result[index] = type;
+                T item = UnityEngine.ScriptableObject.CreateInstance<T>();
+                item.FromJsonObject(_elements[index].AsJsonObject());
+                result[index] = item;
             }
 
             return result;

@@ -127,11 +127,11 @@ namespace PelviVio
 
         public static RetroRoutine<TResult> StartResult(UnityEngine.MonoBehaviour monoBehaviour, IEnumerator coroutine, RoutineCancellationToken cancellationToken)
         {
-            var done = RetroRoutine<TResult>.Basic(monoBehaviour, cancellationToken);
+            var routine = RetroRoutine<TResult>.Basic(monoBehaviour, cancellationToken);
 
-            done.InitializeCoroutine(coroutine);
+            routine.InitializeCoroutine(coroutine);
 
-            return done;
+            return routine;
         }
 
         public static RetroRoutine<TResult> TaskResult(UnityEngine.MonoBehaviour monoBehaviour, Func<TResult> func)
@@ -141,47 +141,47 @@ namespace PelviVio
 
         public static RetroRoutine<TResult> TaskResult(UnityEngine.MonoBehaviour monoBehaviour, Func<TResult> func, RoutineCancellationToken cancellationToken)
         {
-            var done = RetroRoutine<TResult>.Basic(monoBehaviour, cancellationToken);
+            var routine = RetroRoutine<TResult>.Basic(monoBehaviour, cancellationToken);
 
-            done.InitializeCoroutine(done.TaskRoutine(func));
+            routine.InitializeCoroutine(routine.TaskRoutine(func));
 
-            return done;
+            return routine;
         }
 
         public static RetroRoutine<TResult> ContinueWithResult(UnityEngine.MonoBehaviour monoBehaviour, RetroRoutine routine, Func<RetroRoutine, IEnumerator> coroutine, RoutineContinuationOptions continuationOptions, RoutineCancellationToken cancellationToken)
         {
-            var done = RetroRoutine<TResult>.Basic(monoBehaviour, cancellationToken);
+            var continuedRoutine = RetroRoutine<TResult>.Basic(monoBehaviour, cancellationToken);
 
-            done.InitializeCoroutine(done.ContinueWithRoutine(routine, coroutine, continuationOptions));
+            continuedRoutine.InitializeCoroutine(continuedRoutine.ContinueWithRoutine(routine, coroutine, continuationOptions));
 
-            return done;
+            return continuedRoutine;
         }
 
         public static RetroRoutine<TResult> ContinueWithResult<TAntecedentResult>(UnityEngine.MonoBehaviour monoBehaviour, RetroRoutine<TAntecedentResult> routine, Func<RetroRoutine<TAntecedentResult>, IEnumerator> coroutine, RoutineContinuationOptions continuationOptions, RoutineCancellationToken cancellationToken)
         {
-            var done = RetroRoutine<TResult>.Basic(monoBehaviour, cancellationToken);
+            var continuedRoutine = RetroRoutine<TResult>.Basic(monoBehaviour, cancellationToken);
 
-            done.InitializeCoroutine(done.ContinueWithRoutine(routine, coroutine, continuationOptions));
+            continuedRoutine.InitializeCoroutine(continuedRoutine.ContinueWithRoutine(routine, coroutine, continuationOptions));
 
-            return done;
+            return continuedRoutine;
         }
  
         public static RetroRoutine<TResult> ContinueWithTaskResult(UnityEngine.MonoBehaviour monoBehaviour, RetroRoutine routine, Func<RetroRoutine, TResult> task, RoutineContinuationOptions continuationOptions, RoutineCancellationToken cancellationToken)
         {
-            var done = RetroRoutine<TResult>.Basic(monoBehaviour, cancellationToken);
+            var continuedRoutine = RetroRoutine<TResult>.Basic(monoBehaviour, cancellationToken);
 
-            done.InitializeCoroutine(done.ContinueWithTaskRoutine(routine, task, continuationOptions));
+            continuedRoutine.InitializeCoroutine(continuedRoutine.ContinueWithTaskRoutine(routine, task, continuationOptions));
 
-            return done;
+            return continuedRoutine;
         }
 
         public static RetroRoutine<TResult> ContinueWithTaskResult<TAntecedentResult>(UnityEngine.MonoBehaviour monoBehaviour, RetroRoutine<TAntecedentResult> routine, Func<RetroRoutine<TAntecedentResult>, TResult> task, RoutineContinuationOptions continuationOptions, RoutineCancellationToken cancellationToken)
         {
-            var done = RetroRoutine<TResult>.Basic(monoBehaviour, cancellationToken);
+            var continuedRoutine = RetroRoutine<TResult>.Basic(monoBehaviour, cancellationToken);
 
-            done.InitializeCoroutine(done.ContinueWithTaskRoutine(routine, task, continuationOptions));
+            continuedRoutine.InitializeCoroutine(continuedRoutine.ContinueWithTaskRoutine(routine, task, continuationOptions));
 
-            return done;
+            return continuedRoutine;
         }
         
         public static RetroRoutine<TResult> ContinueWhenAllResult(UnityEngine.MonoBehaviour monoBehaviour, RetroRoutine[] routines, Func<RetroRoutine[], IEnumerator> coroutine)
@@ -191,11 +191,11 @@ namespace PelviVio
 
         public static RetroRoutine<TResult> ContinueWhenAllResult(UnityEngine.MonoBehaviour monoBehaviour, RetroRoutine[] routines, Func<RetroRoutine[], IEnumerator> coroutine, RoutineCancellationToken cancellationToken)
         {
-            var done = RetroRoutine<TResult>.Basic(monoBehaviour, cancellationToken);
+            var continuedRoutine = RetroRoutine<TResult>.Basic(monoBehaviour, cancellationToken);
 
-            done.InitializeCoroutine(done.ContinueWhenAllRoutine(routines, coroutine));
+            continuedRoutine.InitializeCoroutine(continuedRoutine.ContinueWhenAllRoutine(routines, coroutine));
 
-            return done;
+            return continuedRoutine;
         }
 
         public static RetroRoutine<TResult> ContinueWhenAllResult<TAntecedentResult>(UnityEngine.MonoBehaviour monoBehaviour, RetroRoutine<TAntecedentResult>[] routines, Func<RetroRoutine<TAntecedentResult>[], IEnumerator> coroutine)
@@ -205,11 +205,11 @@ namespace PelviVio
 
         public static RetroRoutine<TResult> ContinueWhenAllResult<TAntecedentResult>(UnityEngine.MonoBehaviour monoBehaviour, RetroRoutine<TAntecedentResult>[] routines, Func<RetroRoutine<TAntecedentResult>[], IEnumerator> coroutine, RoutineCancellationToken cancellationToken)
         {
-            var done = RetroRoutine<TResult>.Basic(monoBehaviour, cancellationToken);
+            var continuedRoutine = RetroRoutine<TResult>.Basic(monoBehaviour, cancellationToken);
 
-            done.InitializeCoroutine(done.ContinueWhenAllRoutine(routines, coroutine));
+            continuedRoutine.InitializeCoroutine(continuedRoutine.ContinueWhenAllRoutine(routines, coroutine));
 
-            return done;
+            return continuedRoutine;
         }
 
         public static RetroRoutine<TResult> ContinueTaskWhenAllResult(UnityEngine.MonoBehaviour monoBehaviour, RetroRoutine[] routines, Func<RetroRoutine[], TResult> task)
@@ -219,11 +219,11 @@ namespace PelviVio
 
         public static RetroRoutine<TResult> ContinueTaskWhenAllResult(UnityEngine.MonoBehaviour monoBehaviour, RetroRoutine[] routines, Func<RetroRoutine[], TResult> task, RoutineCancellationToken cancellationToken)
         {
-            var done = RetroRoutine<TResult>.Basic(monoBehaviour, cancellationToken);
+            var continuedRoutine = RetroRoutine<TResult>.Basic(monoBehaviour, cancellationToken);
 
-            done.InitializeCoroutine(done.ContinueTaskWhenAllRoutine(routines, task));
+            continuedRoutine.InitializeCoroutine(continuedRoutine.ContinueTaskWhenAllRoutine(routines, task));
 
-            return done;
+            return continuedRoutine;
         }
 
         public static RetroRoutine<TResult> ContinueTaskWhenAllResult<TAntecedentResult>(UnityEngine.MonoBehaviour monoBehaviour, RetroRoutine<TAntecedentResult>[] routines, Func<RetroRoutine<TAntecedentResult>[], TResult> task)
@@ -233,11 +233,11 @@ namespace PelviVio
 
         public static RetroRoutine<TResult> ContinueTaskWhenAllResult<TAntecedentResult>(UnityEngine.MonoBehaviour monoBehaviour, RetroRoutine<TAntecedentResult>[] routines, Func<RetroRoutine<TAntecedentResult>[], TResult> task, RoutineCancellationToken cancellationToken)
         {
-            var done = RetroRoutine<TResult>.Basic(monoBehaviour, cancellationToken);
+            var continuedRoutine = RetroRoutine<TResult>.Basic(monoBehaviour, cancellationToken);
 
-            done.InitializeCoroutine(done.ContinueTaskWhenAllRoutine(routines, task));
+            continuedRoutine.InitializeCoroutine(continuedRoutine.ContinueTaskWhenAllRoutine(routines, task));
 
-            return done;
+            return continuedRoutine;
         }
         
         public static RetroRoutine<TResult> ContinueWhenAnyResult(UnityEngine.MonoBehaviour monoBehaviour, RetroRoutine[] routines, Func<RetroRoutine, IEnumerator> coroutine)
@@ -247,11 +247,11 @@ namespace PelviVio
 
         public static RetroRoutine<TResult> ContinueWhenAnyResult(UnityEngine.MonoBehaviour monoBehaviour, RetroRoutine[] routines, Func<RetroRoutine, IEnumerator> coroutine, RoutineCancellationToken cancellationToken)
         {
-            var done = RetroRoutine<TResult>.Basic(monoBehaviour, cancellationToken);
+            var continuedRoutine = RetroRoutine<TResult>.Basic(monoBehaviour, cancellationToken);
 
-            done.InitializeCoroutine(done.ContinueWhenAnyRoutine(routines, coroutine));
+            continuedRoutine.InitializeCoroutine(continuedRoutine.ContinueWhenAnyRoutine(routines, coroutine));
 
-            return done;
+            return continuedRoutine;
         }
 
         public static RetroRoutine<TResult> ContinueWhenAnyResult<TAntecedentResult>(UnityEngine.MonoBehaviour monoBehaviour, RetroRoutine<TAntecedentResult>[] routines, Func<RetroRoutine<TAntecedentResult>, IEnumerator> coroutine)
@@ -261,11 +261,11 @@ namespace PelviVio
 
         public static RetroRoutine<TResult> ContinueWhenAnyResult<TAntecedentResult>(UnityEngine.MonoBehaviour monoBehaviour, RetroRoutine<TAntecedentResult>[] routines, Func<RetroRoutine<TAntecedentResult>, IEnumerator> coroutine, RoutineCancellationToken cancellationToken)
         {
-            var done = RetroRoutine<TResult>.Basic(monoBehaviour, cancellationToken);
+            var continuedRoutine = RetroRoutine<TResult>.Basic(monoBehaviour, cancellationToken);
 
-            done.InitializeCoroutine(done.ContinueWhenAnyRoutine(routines, coroutine));
+            continuedRoutine.InitializeCoroutine(continuedRoutine.ContinueWhenAnyRoutine(routines, coroutine));
 
-            return done;
+            return continuedRoutine;
         }
         
         public static RetroRoutine<TResult> ContinueTaskWhenAnyResult(UnityEngine.MonoBehaviour monoBehaviour, RetroRoutine[] routines, Func<RetroRoutine, TResult> task)
@@ -275,11 +275,11 @@ namespace PelviVio
 
         public static RetroRoutine<TResult> ContinueTaskWhenAnyResult(UnityEngine.MonoBehaviour monoBehaviour, RetroRoutine[] routines, Func<RetroRoutine, TResult> task, RoutineCancellationToken cancellationToken)
         {
-            var done = RetroRoutine<TResult>.Basic(monoBehaviour, cancellationToken);
+            var continuedRoutine = RetroRoutine<TResult>.Basic(monoBehaviour, cancellationToken);
 
-            done.InitializeCoroutine(done.ContinueTaskWhenAnyRoutine(routines, task));
+            continuedRoutine.InitializeCoroutine(continuedRoutine.ContinueTaskWhenAnyRoutine(routines, task));
 
-            return done;
+            return continuedRoutine;
         }
 
         public static RetroRoutine<TResult> ContinueTaskWhenAnyResult<TAntecedentResult>(UnityEngine.MonoBehaviour monoBehaviour, RetroRoutine<TAntecedentResult>[] routines, Func<RetroRoutine<TAntecedentResult>, TResult> task)
@@ -289,11 +289,11 @@ namespace PelviVio
 
         public static RetroRoutine<TResult> ContinueTaskWhenAnyResult<TAntecedentResult>(UnityEngine.MonoBehaviour monoBehaviour, RetroRoutine<TAntecedentResult>[] routines, Func<RetroRoutine<TAntecedentResult>, TResult> task, RoutineCancellationToken cancellationToken)
         {
-            var done = RetroRoutine<TResult>.Basic(monoBehaviour, cancellationToken);
+            var continuedRoutine = RetroRoutine<TResult>.Basic(monoBehaviour, cancellationToken);
 
-            done.InitializeCoroutine(done.ContinueTaskWhenAnyRoutine(routines, task));
+            continuedRoutine.InitializeCoroutine(continuedRoutine.ContinueTaskWhenAnyRoutine(routines, task));
 
-            return done;
+            return continuedRoutine;
         }
         
         public RetroRoutine ContinueWith(Func<RetroRoutine<TResult>, IEnumerator> coroutine)
@@ -656,7 +656,7 @@ namespace PelviVio
 
             while (true)
             {
-                bool doAll = true;
+                bool routinesAllDone = true;
 
                 // The loop has no break, so every antecedent is checked on every frame even after
                 // one is found unfinished.
@@ -664,11 +664,11 @@ namespace PelviVio
                 {
                     if (!routine.IsDone)
                     {
-                        doAll = false;
+                        routinesAllDone = false;
                     }
                 }
 
-                if (doAll)
+                if (routinesAllDone)
                 {
                     break;
                 }
@@ -694,17 +694,17 @@ namespace PelviVio
 
             while (true)
             {
-                bool doAll = true;
+                bool routinesAllDone = true;
 
                 foreach (var routine in routines)
                 {
                     if (!routine.IsDone)
                     {
-                        doAll = false;
+                        routinesAllDone = false;
                     }
                 }
 
-                if (doAll)
+                if (routinesAllDone)
                 {
                     break;
                 }
@@ -735,7 +735,7 @@ namespace PelviVio
 
             while (true)
             {
-                bool doAny = false;
+                bool anyRoutineDone = false;
                 // Reset each pass so the lambda below captures only a routine seen done on the
                 // last pass.
                 doneRoutine = null;
@@ -745,12 +745,12 @@ namespace PelviVio
                     if (routine.IsDone)
                     {
                         doneRoutine = routine;
-                        doAny = true;
+                        anyRoutineDone = true;
                         break;
                     }
                 }
 
-                if (doAny)
+                if (anyRoutineDone)
                 {
                     break;
                 }
@@ -776,7 +776,7 @@ namespace PelviVio
 
             while (true)
             {
-                bool doAny = false;
+                bool anyRoutineDone = false;
                 doneRoutine = null;
 
                 foreach (var routine in routines)
@@ -784,12 +784,12 @@ namespace PelviVio
                     if (routine.IsDone)
                     {
                         doneRoutine = routine;
-                        doAny = true;
+                        anyRoutineDone = true;
                         break;
                     }
                 }
 
-                if (doAny)
+                if (anyRoutineDone)
                 {
                     break;
                 }
