@@ -49,13 +49,13 @@ public class Enemy : ScriptableObject {
     public float ChanceToKillHero(Hero hero) {
         int levelDelta = _level - hero.Level;
         float zeroLevelChance = 0.01f;
-        float chanceMultiplierPerLevel = _level * 0.01f;
+        float levelBonus = _level * 0.01f;
         // The ninth root of 80 scales the chance 80-fold over nine levels: equal levels at level 5
         // give 0.01 + 0.05 = 0.06.
-        float s = (float)(zeroLevelChance * System.Math.Pow(NthRoot(80.0f, 9), levelDelta)) + chanceMultiplierPerLevel;
+        float chance = (float)(zeroLevelChance * System.Math.Pow(NthRoot(80.0f, 9), levelDelta)) + levelBonus;
         // Clamped because FightEnemy throws on any chance above 1.
-        if (s > 1.0f) s = 1.0f;
-        return s;
+        if (chance > 1.0f) chance = 1.0f;
+        return chance;
     }
 
     public bool DoesAwardDrop() {

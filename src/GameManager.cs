@@ -227,10 +227,10 @@ public class GameManager : SingletonBehaviour<GameManager> {
         return false;
     }
 
-    public void EnableQuestType(Game.QuestType _questType) {
+    public void EnableQuestType(Game.QuestType questType) {
         // Kept free of duplicates so each type appears once.
-        if (!_availableQuestTypes.Contains(_questType)) {
-            _availableQuestTypes.Add(_questType);
+        if (!_availableQuestTypes.Contains(questType)) {
+            _availableQuestTypes.Add(questType);
         }
     }
 

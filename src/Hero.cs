@@ -97,8 +97,8 @@ public class Hero {
 
         // XP grows exponentially with level gap: an equal-level enemy gives 80, one level higher
         // about 217, one lower about 29.
-        double levelDelta = Math.Exp(enemy.Level - _level);
-        int xp = (int)(xpMultiplier * levelDelta);
+        double levelFactor = Math.Exp(enemy.Level - _level);
+        int xp = (int)(xpMultiplier * levelFactor);
 
         while (numberOfEnemy > 0) {
             EarnXp(xp);
@@ -136,9 +136,9 @@ public class Hero {
         // A new generator on each call; instances made close together can share a seed and repeat
         // rolls.
         System.Random rand = new System.Random();
-        float chanceToDodge = (float)rand.NextDouble();
+        float roll = (float)rand.NextDouble();
         // Hero dies when the roll lands in the top chanceToDie fraction of [0, 1).
-        if (chanceToDodge > 1.0f - chanceToDie) {
+        if (roll > 1.0f - chanceToDie) {
             Debug.Log(Name + " was killed by a " + enemy.name);
             return false; // Die
         }

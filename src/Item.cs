@@ -22,8 +22,8 @@ public class Item : ScriptableObject {
             Debug.Log(item.name);
             // Do the combo moves
             if (UnityEngine.Random.Range(0.0f, 1.0f) < 0.5f) {
-                ItemModifier _suffix = RandomUtils.Choose(ResourceManager.Suffixes);
-                item.Value += _suffix.Value;
+                ItemModifier suffix = RandomUtils.Choose(ResourceManager.Suffixes);
+                item.Value += suffix.Value;
                 // Once a suffix joiner is in the name, further suffixes join with " and " and
                 // earlier ones become commas, like "Sword of Fire, Ice and Wind".
                 if (item.name.Contains(" of ")
@@ -32,16 +32,16 @@ public class Item : ScriptableObject {
                     || item.name.Contains(" le ")
                     ) {
                     item.name = item.name.Replace(" and ", ", ");
-                    item.name += " and " + _suffix.name;
+                    item.name += " and " + suffix.name;
                 }
                 else {
-                    item.name += RandomUtils.Choose(new string[] { " of ", " from ", " v.d ", " le " }) + _suffix.name;
+                    item.name += RandomUtils.Choose(new string[] { " of ", " from ", " v.d ", " le " }) + suffix.name;
                 }
             }
             else {
-                ItemModifier _prefix = RandomUtils.Choose(ResourceManager.Prefixes);
-                item.Value += _prefix.Value;
-                item.name = _prefix.name + " " + item.name;
+                ItemModifier prefix = RandomUtils.Choose(ResourceManager.Prefixes);
+                item.Value += prefix.Value;
+                item.name = prefix.name + " " + item.name;
             }
         }
         return item;

@@ -16,10 +16,10 @@ namespace Game
     /// <summary>
     /// The item must be non-null since its sprite and name are read at once.
     /// </summary>
-    public void Initialize(SelectItemTypeDialog dialog, Item enemy)
+    public void Initialize(SelectItemTypeDialog dialog, Item item)
     {
       _dialog = dialog;
-      _item = enemy;
+      _item = item;
       m_IconImage.sprite = _item.IconSprite;
       m_NameText.text = _item.name;
     }
